@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Per-object bus. Handlers tied to a GameObject are dropped when it is destroyed, through
+/// DestroyCB. Plain lazily created instance, not part of any scene.
+/// </summary>
+public class Evt
+{
+
+    class HandlerInfo
+    {
+        public GameObject handlerGO;
+        public Action<object> handler;
+
+        public HandlerInfo(GameObject handlerGO, Action<object> handler)
+        {
+            this.handlerGO = handlerGO;
+            this.handler = handler;
+        }
+    }
+    static Evt ins;
+
+    Dictionary<string, List<HandlerInfo>> dicAutoEventHandlers = new Dictionary<string, List<HandlerInfo>>();
+    Dictionary<string, object> dicCachedEvent = new Dictionary<string, object>();
+
+    Dictionary<string, List<Action<object>>> dicOnceAction = new Dictionary<string, List<Action<object>>>();
+
+    public static Evt Ins
+    {
+        get
+        {
+            if (ins == null)
+            {
+                ins = new Evt();
+            }
+            return ins;
+        }
+    }
+
+    /// <summary>
+    /// Keeps only the latest parameter per name for later AutoRegister calls. Each call adds
+    /// another destroy callback, so destroying any sender that cached under this name clears the
+    /// entry.
+    /// </summary>
+    public void FireCached(string evtName, object parameter, GameObject sender)
+    {
+        // replace cache if duplicate, dont add dictionary -> crash
+        if (dicCachedEvent.ContainsKey(evtName))
+        {
+            dicCachedEvent[evtName] = parameter;
+        }
+        else
+        {
+            dicCachedEvent.Add(evtName, parameter);
+        }
+        // check  cached event key exist in the map, add sender destroy callback
+        var cacheClear = sender.GetComponent<DestroyCB>();
+        if (cacheClear == null)
+        { 
+            cacheClear = sender.AddComponent<DestroyCB>();
+        }
+
+        cacheClear.AddOnDestroyCB(delegate() 
+        {
+            dicCachedEvent.Remove(evtName);
+        });
+
+        Fire(evtName, parameter);
+    }
+
+    /// <summary>
+    /// Auto handlers run first, then once-actions. Handlers must not register for the same name
+    /// during Fire, since the lists are being enumerated.
+    /// </summary>
+    public void Fire(string evtName, object parameter = null)
+    {
+        // handler
+        List<HandlerInfo> lst;
+        if (dicAutoEventHandlers.TryGetValue(evtName, out lst))
+        {
+            foreach (var item in lst)
+            {
+                item.handler(parameter);
+            }
+        }
+        // run once action
+        List<Action<object>> onceToRun = null;
+        if (dicOnceAction.TryGetValue(evtName, out onceToRun))
+        {
+            foreach (var item in onceToRun)
+            {
+                item(parameter);
+            }
+            // done remove, not use dont delete via foreach
+            dicOnceAction.Remove(evtName);
+        }
+
+    }
+
+    public void AutoRegister(string evtName, Action<object> handler, GameObject register)
+    {
+        List<HandlerInfo> lst = null;
+        if (!dicAutoEventHandlers.TryGetValue(evtName, out lst))
+        {
+            lst = new List<HandlerInfo>();
+            dicAutoEventHandlers.Add(evtName, lst);
+        }
+        lst.Add(new HandlerInfo(register, handler));
+
+        // register remove items  when sender destroy
+        var clearCB = register.GetComponent<DestroyCB>();
+        if (clearCB == null)
+        {
+            clearCB = register.AddComponent<DestroyCB>();
+        }
+
+        // One destroy callback is added per registration. Each removes one entry of this object
+        // for this name, so an object registered twice loses both.
+        clearCB.AddOnDestroyCB(() =>
+        {
+            // register destroyed, dont fire anymore
+            List<HandlerInfo> lst2 = null;
+            if (dicAutoEventHandlers.TryGetValue(evtName, out lst2))
+            {
+                if (lst2.Count > 0)
+                {
+                    for (int i = lst2.Count - 1; i >= 0; --i)
+                    {
+                        if (lst2[i].handlerGO == register)
+                        {
+                            lst2.RemoveAt(i);
+                            break;
+                        }
+                    }
+                }
+            }
+        });
+        // check cache envet and run it if have 
+        object cachedParameter = null;
+        // A cached value is delivered synchronously, before this method returns.
+        if (dicCachedEvent.TryGetValue(evtName, out cachedParameter))
+        {
+            handler(cachedParameter);
+        }
+    }
+
+    /// <summary>
+    /// Not tied to any object. The actions wait until the name next fires.
+    /// </summary>
+    public void RegisterOnce(string evtName, Action<object> act)
+    {
+        List<Action<object>> listOnce = null;
+        if (!dicOnceAction.TryGetValue(evtName, out listOnce))
+        {
+            listOnce = new List<Action<object>>();
+            dicOnceAction.Add(evtName, listOnce);
+        }
+        listOnce.Add(act);
+    }
+
+
+}
