@@ -30,14 +30,14 @@ public class BluePrintView : Crl<BluePrintView>
     /// Rows per category, rebuilt whole by UpdateBluePrintList; every row of every category stays
     /// in one container and is only shown or hidden by tab.
     /// </summary>
-    Dictionary<SYLAVELConst.BluePrintCategory, List<BluePrintItem>> dicBluePrintTabs = new Dictionary<SYLAVELConst.BluePrintCategory, List<BluePrintItem>>();
+    Dictionary<ZMCConst.BluePrintCategory, List<BluePrintItem>> dicBluePrintTabs = new Dictionary<ZMCConst.BluePrintCategory, List<BluePrintItem>>();
 
     /// <summary>
     /// Last blueprint shown in the detail panel; craft, build and learn act on this id, not on the
     /// row pressed.
     /// </summary>
-    SYLAVELConst.ObjID curSelectedBPID;
-    SYLAVELConst.BluePrintCategory activeCategory;
+    ZMCConst.ObjID curSelectedBPID;
+    ZMCConst.BluePrintCategory activeCategory;
 
     /// <summary>
     /// Event handler signature; the argument is ignored.
@@ -55,7 +55,7 @@ public class BluePrintView : Crl<BluePrintView>
         // The structure tab is only offered in the player home scene; elsewhere only items can be
         // selected.
         btnStructure.gameObject.SetActive(false);
-        if(SceneManager.GetActiveScene().name == SYLAVELConst.Const.SCENENAME_PLAYERHOME)
+        if(SceneManager.GetActiveScene().name == ZMCConst.Const.SCENENAME_PLAYERHOME)
         {
             btnStructure.gameObject.SetActive(true);
         }
@@ -85,7 +85,7 @@ public class BluePrintView : Crl<BluePrintView>
         }
         this.dicBluePrintTabs.Clear();
 
-        Dictionary<SYLAVELConst.ObjID, BluePrintCfg> listBluePrintCfg = Config.GetListConfig<BluePrintCfg>();
+        Dictionary<ZMCConst.ObjID, BluePrintCfg> listBluePrintCfg = Config.GetListConfig<BluePrintCfg>();
 
         List<BP> listAllBP = new List<BP>();
 
@@ -113,12 +113,12 @@ public class BluePrintView : Crl<BluePrintView>
             }
             var listContain = dicBluePrintTabs[bpCfg.category];
 
-            var bpItem = (UnityEngine.Instantiate(ResLoader.Ins.Load<UnityEngine.Object>("UI/BluePrintItem", true, string.Empty)) as GameObject).GetComponent<BluePrintItem>();
+            var bpItem = (UnityEngine.Object.Instantiate(ResLoader.Ins.Load<UnityEngine.Object>("UI/BluePrintItem", true, string.Empty)) as GameObject).GetComponent<BluePrintItem>();
             Utils.SetParent(bpItem.transform, bluePrintContainer);
             listContain.Add(bpItem);
 
             var detailInfoCfg = GameUtil.Ins.GetCfg<DetailInfoCfg>(objID);
-            bpItem.SetIcon(AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(objID, SYLAVELConst.BuildVarID.None));
+            bpItem.SetIcon(AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(objID, ZMCConst.BuildVarID.None));
             bpItem.SetName(Language.Ins.Get(detailInfoCfg.name));
             // The click handler captures this category's list, so selection highlighting only
             // toggles rows of the same category.
@@ -153,12 +153,12 @@ public class BluePrintView : Crl<BluePrintView>
 
     void Start()
     {
-        Evt.Ins.AutoRegister(SYLAVELConst.GameEvent.OnUpdateSkillPoint.ToString(), UpdateSkillPoint, this.gameObject);
-        Evt.Ins.AutoRegister(SYLAVELConst.GameEvent.OnUpdateListBluePrint.ToString(), OnUpdateListBluePrint, this.gameObject);
+        Evt.Ins.AutoRegister(ZMCConst.GameEvent.OnUpdateSkillPoint.ToString(), UpdateSkillPoint, this.gameObject);
+        Evt.Ins.AutoRegister(ZMCConst.GameEvent.OnUpdateListBluePrint.ToString(), OnUpdateListBluePrint, this.gameObject);
 
         btnItem.SetAction((object item) =>
         {
-            this.activeCategory = SYLAVELConst.BluePrintCategory.Item;
+            this.activeCategory = ZMCConst.BluePrintCategory.Item;
             this.HideAllButActiveBluePrint(this.activeCategory);
             this.AutoSelectFirstBluePrint();
 
@@ -168,8 +168,8 @@ public class BluePrintView : Crl<BluePrintView>
 
         btnStructure.SetAction((object item) =>
         {
-            this.activeCategory = SYLAVELConst.BluePrintCategory.Structure;
-            this.HideAllButActiveBluePrint(SYLAVELConst.BluePrintCategory.Structure);
+            this.activeCategory = ZMCConst.BluePrintCategory.Structure;
+            this.HideAllButActiveBluePrint(ZMCConst.BluePrintCategory.Structure);
             this.AutoSelectFirstBluePrint();
 
             btnItem.GetComponent<Image>().color = normalColor;
@@ -180,7 +180,7 @@ public class BluePrintView : Crl<BluePrintView>
         {
             // Asks whoever answers the request; false is the default when nobody answers, which
             // allows building.
-            bool baseBeingAtk = (bool)Req.Ins.GetDefaut(SYLAVELConst.GameEvent.AskForBaseBeingAtk.ToString(), null, false);
+            bool baseBeingAtk = (bool)Req.Ins.GetDefaut(ZMCConst.GameEvent.AskForBaseBeingAtk.ToString(), null, false);
 
             if (baseBeingAtk)
             {
@@ -212,7 +212,7 @@ public class BluePrintView : Crl<BluePrintView>
 
                     // Captured so the crafted item matches the press even if another blueprint is
                     // selected during the slider.
-                    SYLAVELConst.ObjID craftObjID = curSelectedBPID;
+                    ZMCConst.ObjID craftObjID = curSelectedBPID;
                     ShowSliderMove(btnCraft.transform, () =>
                     {
                         btnCraft.button.interactable = true;
@@ -236,7 +236,7 @@ public class BluePrintView : Crl<BluePrintView>
                 }
                 else
                 {
-                    Crl<Notice>.Ins.ShowNotice(Language.Ins.Get(SYLAVELConst.Const.CSTR_INSUF_RESOURCES), false);
+                    Crl<Notice>.Ins.ShowNotice(Language.Ins.Get(ZMCConst.Const.CSTR_INSUF_RESOURCES), false);
                 }
             }
             else
@@ -253,7 +253,7 @@ public class BluePrintView : Crl<BluePrintView>
 
         btnClose.SetAction((object w) =>
         {
-            EventManager.fire(SYLAVELConst.GameEvent.Input_CloseBluePrintView.ToString(), null, false);
+            EventManager.fire(ZMCConst.GameEvent.Input_CloseBluePrintView.ToString(), null, false);
         });
 
         btnReset.SetAction((object w) =>
@@ -308,7 +308,7 @@ public class BluePrintView : Crl<BluePrintView>
                 PlayerSave.Ins.SetSkillPoint(curPoint);
 
                 var bpStored = PlayerSave.Ins.GetListBluePrints();
-                List<SYLAVELConst.ObjID> listBPToRemove = new List<SYLAVELConst.ObjID>();
+                List<ZMCConst.ObjID> listBPToRemove = new List<ZMCConst.ObjID>();
 
                 foreach (var id in bpStored)
                 {
@@ -337,7 +337,7 @@ public class BluePrintView : Crl<BluePrintView>
         }, false);
     }
 
-    private void OnTouchLearn(SYLAVELConst.ObjID bpID)
+    private void OnTouchLearn(ZMCConst.ObjID bpID)
     {
         var bluePrintObjected = PlayerSave.Ins.GetListBluePrints();
         var detail = Config.Get<BluePrintCfg>(bpID);
@@ -409,7 +409,7 @@ public class BluePrintView : Crl<BluePrintView>
         }
     }
 
-    void HideAllButActiveBluePrint(SYLAVELConst.BluePrintCategory activeCate)
+    void HideAllButActiveBluePrint(ZMCConst.BluePrintCategory activeCate)
     {
         foreach (var kv in this.dicBluePrintTabs)
         {
@@ -434,12 +434,12 @@ public class BluePrintView : Crl<BluePrintView>
     /// Fills the detail panel and picks the action: owned shows craft or build by active tab,
     /// unowned shows learn if level allows, otherwise the level requirement.
     /// </summary>
-    void OnTouchBluePrint(SYLAVELConst.ObjID objID)
+    void OnTouchBluePrint(ZMCConst.ObjID objID)
     {
         this.curSelectedBPID = objID;
         DetailInfoCfg detail = Config.Get<DetailInfoCfg>(objID);
 
-        SYLAVELConst.ObjTag limitTag;
+        ZMCConst.ObjTag limitTag;
         int limitBuild = GameUtil.Ins.GetBuildLimit(curSelectedBPID, out limitTag);
         // -1 means no build limit, so the limit text is cleared.
         if (limitBuild != -1)
@@ -451,7 +451,7 @@ public class BluePrintView : Crl<BluePrintView>
             txtLimit.text = string.Empty;
         }
 
-        panelThumpIcon.sprite = AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(objID, SYLAVELConst.BuildVarID.None);
+        panelThumpIcon.sprite = AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(objID, ZMCConst.BuildVarID.None);
         panelItemName.text = Language.Ins.Get(detail.name);
         panelItemDesc.text = Language.Ins.Get(detail.GetDesc());
 
@@ -464,11 +464,11 @@ public class BluePrintView : Crl<BluePrintView>
         txtLvlReq.text = string.Empty;
         if (arrOwnedBluePrint.Contains(objID))
         {
-            if (this.activeCategory == SYLAVELConst.BluePrintCategory.Item)
+            if (this.activeCategory == ZMCConst.BluePrintCategory.Item)
             {
                 this.ShowFunctionButton("craft");
             }
-            else if (this.activeCategory == SYLAVELConst.BluePrintCategory.Structure)
+            else if (this.activeCategory == ZMCConst.BluePrintCategory.Structure)
             {
                 this.ShowFunctionButton("build");
             }
@@ -509,14 +509,14 @@ public class BluePrintView : Crl<BluePrintView>
         {
             foreach (var resPack in requirement)
             {
-                var ri = (UnityEngine.Instantiate(ResLoader.Ins.Load<UnityEngine.Object>("UI/RequireItem", true, string.Empty)) as GameObject).GetComponent<RequireItem>();
+                var ri = (UnityEngine.Object.Instantiate(ResLoader.Ins.Load<UnityEngine.Object>("UI/RequireItem", true, string.Empty)) as GameObject).GetComponent<RequireItem>();
 
                 ri.SetTouchAction(() =>
                 {
                     GameUtil.Ins.ShowItemIDetail(resPack.objID);
                 });
                 Utils.SetParent(ri.transform, this.panelRequirementContainer);
-                ri.SetIcon(AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(resPack.objID, SYLAVELConst.BuildVarID.None));
+                ri.SetIcon(AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(resPack.objID, ZMCConst.BuildVarID.None));
 
                 var objIDCount = InventoryCrl.Ins.GetCountFor(resPack.objID);
 
@@ -545,9 +545,9 @@ public class BluePrintView : Crl<BluePrintView>
     }
     class BP
     {
-        public SYLAVELConst.ObjID objID;
+        public ZMCConst.ObjID objID;
         public BluePrintCfg bpCfg;
-        public BP(SYLAVELConst.ObjID objID, BluePrintCfg bpCfg)
+        public BP(ZMCConst.ObjID objID, BluePrintCfg bpCfg)
         {
             this.objID = objID;
             this.bpCfg = bpCfg;

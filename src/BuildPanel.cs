@@ -71,13 +71,13 @@ public class BuildPanel : MonoBehaviour {
         }
         listStructureItems.Clear ();
     }
-    public void AddStructureItem (SYLAVELConst.ObjID structID, List<ResourcePack> listBuildMaterials, bool defaultHL = false) {
+    public void AddStructureItem (ZMCConst.ObjID structID, List<ResourcePack> listBuildMaterials, bool defaultHL = false) {
         // Loads the prefab on every call; the cast throws when the resource is not a GameObject.
         BuildVarItem structureItem = (Instantiate (ResLoader.Ins.Load<Object> ("UI/BuildVarItem", true, string.Empty)) as GameObject).GetComponent<BuildVarItem> ();
         Utils.SetParent (structureItem.transform, structureContainer);
         listStructureItems.Add (structureItem);
-        structureItem.SetIconSprite (Mapping.Ins.GetSmallSizeSpriteFrom (structID, SYLAVELConst.BuildVarID.None));
-        structureItem.SetItemName (Mapping.Ins.GetNameOfObjID (structID, SYLAVELConst.BuildVarID.None));
+        structureItem.SetIconSprite (Mapping.Ins.GetSmallSizeSpriteFrom (structID, ZMCConst.BuildVarID.None));
+        structureItem.SetItemName (Mapping.Ins.GetNameOfObjID (structID, ZMCConst.BuildVarID.None));
         foreach (ResourcePack resPack in listBuildMaterials) {
             // Red amounts are based on inventory at creation time and do not update later.
             structureItem.AddPrice (resPack.objID, resPack.amount, InventoryCrl.Ins.IsSufficient (resPack));
@@ -96,7 +96,7 @@ public class BuildPanel : MonoBehaviour {
         structureItem.SetHightLight (defaultHL);
     }
 
-    internal void AddBuildVarItem (SYLAVELConst.ObjID structID, SYLAVELConst.BuildVarID varID, bool defaultHL = false) {
+    internal void AddBuildVarItem (ZMCConst.ObjID structID, ZMCConst.BuildVarID varID, bool defaultHL = false) {
         BuildVarItem variItem = (Instantiate (ResLoader.Ins.Load<Object> ("UI/BuildVarItem", true, string.Empty)) as GameObject).GetComponent<BuildVarItem> ();
         Utils.SetParent (variItem.transform, buildVarContainer);
         listBuildVarItems.Add (variItem);

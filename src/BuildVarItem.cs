@@ -34,9 +34,9 @@ public class BuildVarItem : MonoBehaviour {
     /// <summary>
     /// Costs pile up; nothing here removes earlier price lines.
     /// </summary>
-    public void AddPrice (SYLAVELConst.ObjID objID, int amount, bool sufficient) {
+    public void AddPrice (ZMCConst.ObjID objID, int amount, bool sufficient) {
         PriceItem price = (Instantiate (ResLoader.Ins.Load<Object> ("UI/PriceItem", true, string.Empty)) as GameObject).GetComponent<PriceItem> ();
-        price.SetIconSprite (Mapping.Ins.GetSmallSizeSpriteFrom (objID, SYLAVELConst.BuildVarID.None));
+        price.SetIconSprite (Mapping.Ins.GetSmallSizeSpriteFrom (objID, ZMCConst.BuildVarID.None));
         price.SetAmount (amount, !sufficient);
         Utils.SetParent (price.transform, priceContainer);
     }

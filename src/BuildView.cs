@@ -33,14 +33,14 @@ public class BuildView : Crl<BuildView>
 
         this.inputDrag.SetTapAction((Vector2 pos) =>
         {
-            EventManager.fire(SYLAVELConst.GameEvent.Input_TopViewTap.ToString(), pos, false);
+            EventManager.fire(ZMCConst.GameEvent.Input_TopViewTap.ToString(), pos, false);
         });
 
         this.btnClose.SetAction((object w) =>
         {
             MoveBuildPanelDown();
             buildPanel.Clear();
-            Evt.Ins.Fire(SYLAVELConst.GameEvent.Input_CloseBuilMode.ToString(), null);
+            Evt.Ins.Fire(ZMCConst.GameEvent.Input_CloseBuilMode.ToString(), null);
         });
 
         this.buildInspectorPanel.SetRotateAction(() =>
@@ -78,18 +78,18 @@ public class BuildView : Crl<BuildView>
     /// Variants list always starts with Original, selected first; structures without variants leave
     /// the variation tab empty and not shown.
     /// </summary>
-    internal void OnPressStructure(SYLAVELConst.ObjID structID)
+    internal void OnPressStructure(ZMCConst.ObjID structID)
     {
         LandBuilder.Ins.OnChangeBuild(structID);
         this.buildPanel.ClearVariationItems();
         var buildVar = GameUtil.Ins.GetCfg<BuildVariationCfg>(structID);
         if (buildVar != null && buildVar.listBuildVarID.Count > 0)
         {
-            var listVar = new List<SYLAVELConst.BuildVarID>(buildVar.listBuildVarID);
-            listVar.Insert(0, SYLAVELConst.BuildVarID.Original);
+            var listVar = new List<ZMCConst.BuildVarID>(buildVar.listBuildVarID);
+            listVar.Insert(0, ZMCConst.BuildVarID.Original);
 
             var first = true;
-            foreach (SYLAVELConst.BuildVarID varID in listVar)
+            foreach (ZMCConst.BuildVarID varID in listVar)
             {
                 this.buildPanel.AddBuildVarItem(structID, varID, first);
                 first = false;
@@ -101,19 +101,19 @@ public class BuildView : Crl<BuildView>
     /// <summary>
     /// Lists only structure blueprints the player has learned, highlighting objID if among them.
     /// </summary>
-    public void Show(SYLAVELConst.ObjID objID)
+    public void Show(ZMCConst.ObjID objID)
     {
         gameObject.SetActive(true);
 
         MoveBuildPanelUp();
 
-        List<SYLAVELConst.ObjID> arrOwnedBluePrint = PlayerSave.Ins.GetListBluePrints();
+        List<ZMCConst.ObjID> arrOwnedBluePrint = PlayerSave.Ins.GetListBluePrints();
         var bpCfgs = Config.GetListConfig<BluePrintCfg>();
-        List<SYLAVELConst.ObjID> listStructure = new List<SYLAVELConst.ObjID>();
+        List<ZMCConst.ObjID> listStructure = new List<ZMCConst.ObjID>();
         //Get all structure in Blueprint list
         foreach (var kv in bpCfgs)
         {
-            if (kv.Value.category == SYLAVELConst.BluePrintCategory.Structure)
+            if (kv.Value.category == ZMCConst.BluePrintCategory.Structure)
             {
                 if (arrOwnedBluePrint.Contains(kv.Key))
                 {
@@ -157,7 +157,7 @@ public class BuildView : Crl<BuildView>
         rectTF.anchoredPosition = variationPanelBasePos;
     }
 
-    public void OnPressBuildVar(SYLAVELConst.ObjID objID, SYLAVELConst.BuildVarID buildVarID)
+    public void OnPressBuildVar(ZMCConst.ObjID objID, ZMCConst.BuildVarID buildVarID)
     {
         LandBuilder.Ins.OnSelectBuilVar(objID, buildVarID);
     }
@@ -175,10 +175,10 @@ public class BuildView : Crl<BuildView>
     /// <summary>
     /// Flip is offered only for non-original variants.
     /// </summary>
-    internal void SetInspectorPanelInBuildMode(SYLAVELConst.BuildVarID varID)
+    internal void SetInspectorPanelInBuildMode(ZMCConst.BuildVarID varID)
     {
         this.ShowBuildPanel(true);
-        if (varID != SYLAVELConst.BuildVarID.Original)
+        if (varID != ZMCConst.BuildVarID.Original)
         {
             this.buildInspectorPanel.SetShowFunction(new string[] { "flip", "rotate", "confirm", "delete" });
         }

@@ -99,6 +99,16 @@ public class Evt
 
     }
 
+    /// <summary>
+    /// Several parameters reach the handlers as one object[].
+    /// </summary>
+    public void Fire(string evtName, object parameter, object parameter2, params object[] more)
+    {
+        var parameters = new List<object> { parameter, parameter2 };
+        parameters.AddRange(more);
+        Fire(evtName, parameters.ToArray());
+    }
+
     public void AutoRegister(string evtName, Action<object> handler, GameObject register)
     {
         List<HandlerInfo> lst = null;

@@ -33,7 +33,7 @@ public class InventoryCrl : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Evt.Ins.AutoRegister(SYLAVELConst.GameEvent.OnSwapDragableItem.ToString(), OnSwapDragableItem, this.gameObject);
+        Evt.Ins.AutoRegister(ZMCConst.GameEvent.OnSwapDragableItem.ToString(), OnSwapDragableItem, this.gameObject);
     }
 
     private void OnSwapDragableItem(object obj)
@@ -93,7 +93,7 @@ public class InventoryCrl : MonoBehaviour
     /// Returns null for non-stackable items, and when every matching stack is already at
     /// maxStackCount.
     /// </summary>
-    private SlotSave FindHighestAmountSlot(SYLAVELConst.ObjID objID, List<SlotSave> listSlotToSearch)
+    private SlotSave FindHighestAmountSlot(ZMCConst.ObjID objID, List<SlotSave> listSlotToSearch)
     {
         int maxAmount = -1;
         SlotSave foundInvSlot = null;
@@ -198,7 +198,7 @@ public class InventoryCrl : MonoBehaviour
         {
             if (invSlot.IsEmpty())
             {
-                copiedListSlot.Add(new ResourcePack(SYLAVELConst.ObjID.None, 0));
+                copiedListSlot.Add(new ResourcePack(ZMCConst.ObjID.None, 0));
             }
             else
             {
@@ -212,7 +212,7 @@ public class InventoryCrl : MonoBehaviour
             List<ResourcePack> listHaveMaxStack = new List<ResourcePack>();
             foreach (ResourcePack copiedRes in copiedListSlot)
             {
-                if (copiedRes.objID == SYLAVELConst.ObjID.None)
+                if (copiedRes.objID == ZMCConst.ObjID.None)
                     continue;
                 if (copiedRes.objID == res.objID)
                 {
@@ -241,7 +241,7 @@ public class InventoryCrl : MonoBehaviour
             {
                 foreach (ResourcePack copiedRes in copiedListSlot)
                 {
-                    if (copiedRes.objID == SYLAVELConst.ObjID.None)
+                    if (copiedRes.objID == ZMCConst.ObjID.None)
                     {
                         copiedRes.objID = res.objID;
                         int oldAmount = copiedRes.amount;
@@ -319,7 +319,7 @@ public class InventoryCrl : MonoBehaviour
     /// Empties every slot not listed in keepSlots, where null means clear everything. If the
     /// backpack slot was cleared, the inventory shrinks back to its base size.
     /// </summary>
-    internal void ClearInventory(List<SlotSave> keepSlots)
+    internal void ClearInventory(List<SlotSave> keepSlots = null)
     {
         List<SlotSave> listInvSlot = InventoryCrl.Ins.GetAllSlots();
         SlotSave lastKeepBackpackSlot = null;
@@ -361,7 +361,7 @@ public class InventoryCrl : MonoBehaviour
     {
         foreach (ResourcePack req in requires)
         {
-            if (req.objID == SYLAVELConst.ObjID.Hand)
+            if (req.objID == ZMCConst.ObjID.Hand)
             {
                 continue;
             }
@@ -383,7 +383,7 @@ public class InventoryCrl : MonoBehaviour
         List<SlotSave> listEffect = new List<SlotSave>();
         for (int i = 0; i < size; i++)
         {
-            SlotSave inventorySlot = SlotSave.Create(new SYLAVELConst.SlotConstraintsID[0]);
+            SlotSave inventorySlot = SlotSave.Create(new ZMCConst.SlotConstraintsID[0]);
             listEffect.Add(inventorySlot);
             Inventory.listInventorySlot.Add(inventorySlot);
         }
@@ -429,7 +429,7 @@ public class InventoryCrl : MonoBehaviour
     /// small stacks first. If several stacks share that smallest amount, the first one in the list
     /// wins.
     /// </summary>
-    private SlotSave GetSlot(SYLAVELConst.ObjID objID, bool lowAmountPriority = true)
+    private SlotSave GetSlot(ZMCConst.ObjID objID, bool lowAmountPriority = true)
     {
         List<SlotSave> found = Inventory.listInventorySlot.FindAll(slot =>
         {
@@ -455,7 +455,7 @@ public class InventoryCrl : MonoBehaviour
         return null;
     }
 
-    public List<SlotSave> GetListSlot(SYLAVELConst.ObjID objID)
+    public List<SlotSave> GetListSlot(ZMCConst.ObjID objID)
     {
         List<SlotSave> found = new List<SlotSave>();
         foreach (SlotSave slot in Inventory.listInventorySlot)
@@ -509,7 +509,7 @@ public class InventoryCrl : MonoBehaviour
     /// Returns the first constrained slot whose constraints include every given ID. An empty list
     /// matches nothing.
     /// </summary>
-    public SlotSave GetSlotContainAll(params SYLAVELConst.SlotConstraintsID[] constraintsList)
+    public SlotSave GetSlotContainAll(params ZMCConst.SlotConstraintsID[] constraintsList)
     {
         if (constraintsList == null || constraintsList.Length == 0)
         {
@@ -602,13 +602,13 @@ public class InventoryCrl : MonoBehaviour
         return count;
     }
 
-    public int GetCountFor(SYLAVELConst.ObjID objID)
+    public int GetCountFor(ZMCConst.ObjID objID)
     {
         List<SlotSave> listToSearch = GetAllSlots();
         return GetCountFor(listToSearch, objID);
     }
 
-    public int GetCountFor(List<SlotSave> listToSearch, SYLAVELConst.ObjID objID)
+    public int GetCountFor(List<SlotSave> listToSearch, ZMCConst.ObjID objID)
     {
         int total = 0;
         foreach (SlotSave invSlot in listToSearch)
@@ -644,7 +644,7 @@ public class InventoryCrl : MonoBehaviour
     /// A slot without constraints accepts anything. A constrained slot accepts only items whose
     /// config constraints it contains, and items with no constraint config are refused.
     /// </summary>
-    public bool IsSlotCanContain(SlotSave invSlot, SYLAVELConst.ObjID objID)
+    public bool IsSlotCanContain(SlotSave invSlot, ZMCConst.ObjID objID)
     {
         SlotConstraints constraints = SavePropUtil.Ins.GetSlotConstraints(invSlot);
         if (constraints != null)
@@ -680,8 +680,8 @@ public class InventoryCrl : MonoBehaviour
         if (ok)
         {
             SlotCrl.Ins.Swap(fromSlot, toSlot);
-            Evt.Ins.Fire(SYLAVELConst.GameEvent.OnUpdateSlotSave.ToString(), fromSlot);
-            Evt.Ins.Fire(SYLAVELConst.GameEvent.OnUpdateSlotSave.ToString(), toSlot);
+            Evt.Ins.Fire(ZMCConst.GameEvent.OnUpdateSlotSave.ToString(), fromSlot);
+            Evt.Ins.Fire(ZMCConst.GameEvent.OnUpdateSlotSave.ToString(), toSlot);
             PlayerSave.Ins.ScheduleSave();
         }
         // This runs even when the swap was refused, so the inventory size is brought back in line
@@ -695,7 +695,7 @@ public class InventoryCrl : MonoBehaviour
         {
             CheckInventorySize(fromSlot);
         }
-        Evt.Ins.Fire(SYLAVELConst.GameEvent.OnMainPlayerInventoryChange.ToString(), fromSlot, toSlot);
+        Evt.Ins.Fire(ZMCConst.GameEvent.OnMainPlayerInventoryChange.ToString(), fromSlot, toSlot);
     }
 
     /// <summary>
@@ -712,10 +712,10 @@ public class InventoryCrl : MonoBehaviour
                 // Contents of removed slots are moved into the remaining slots, so every remaining
                 // slot is sent an update event.
                 List<SlotSave> removedSlot = DecreaseSize(curSize - Config.initInvSize);
-                Evt.Ins.Fire(SYLAVELConst.GameEvent.OnRemoveInventoryList.ToString(), removedSlot);
+                Evt.Ins.Fire(ZMCConst.GameEvent.OnRemoveInventoryList.ToString(), removedSlot);
                 foreach (SlotSave invSlot in Inventory.listInventorySlot)
                 {
-                    Evt.Ins.Fire(SYLAVELConst.GameEvent.OnUpdateSlotSave.ToString(), invSlot);
+                    Evt.Ins.Fire(ZMCConst.GameEvent.OnUpdateSlotSave.ToString(), invSlot);
                 }
             }
         }
@@ -726,15 +726,15 @@ public class InventoryCrl : MonoBehaviour
             if (curSize < newSize)
             {
                 List<SlotSave> listNewInSlot = IncreaseSize(newSize - curSize);
-                Evt.Ins.Fire(SYLAVELConst.GameEvent.OnAddInventoryList.ToString(), listNewInSlot);
+                Evt.Ins.Fire(ZMCConst.GameEvent.OnAddInventoryList.ToString(), listNewInSlot);
             }
             else if (curSize > newSize)
             {
                 List<SlotSave> removedSlot = DecreaseSize(curSize - newSize);
-                Evt.Ins.Fire(SYLAVELConst.GameEvent.OnRemoveInventoryList.ToString(), removedSlot);
+                Evt.Ins.Fire(ZMCConst.GameEvent.OnRemoveInventoryList.ToString(), removedSlot);
                 foreach (SlotSave invSlot in Inventory.listInventorySlot)
                 {
-                    Evt.Ins.Fire(SYLAVELConst.GameEvent.OnUpdateSlotSave.ToString(), invSlot);
+                    Evt.Ins.Fire(ZMCConst.GameEvent.OnUpdateSlotSave.ToString(), invSlot);
                 }
             }
         }
@@ -788,39 +788,39 @@ public class InventoryCrl : MonoBehaviour
 
     public SlotSave GetSubSlot()
     {
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Food, SYLAVELConst.SlotConstraintsID.Weapon);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Food, ZMCConst.SlotConstraintsID.Weapon);
     }
 
     public SlotSave GetMainWeaponSlot()
     {
         // The sub slot also includes Weapon, so which slot comes back depends on the order of
         // slots in the list.
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Weapon);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Weapon);
     }
 
     public SlotSave GetBackpackSlot()
     {
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Backpack);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Backpack);
     }
 
     public SlotSave GetHatSlot()
     {
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Hat);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Hat);
     }
 
     public SlotSave GetTopSlot()
     {
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Top);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Top);
     }
 
     public SlotSave GetBottomSlot()
     {
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Bottom);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Bottom);
     }
 
     public SlotSave GetShoeSlot()
     {
-        return GetSlotContainAll(SYLAVELConst.SlotConstraintsID.Shoe);
+        return GetSlotContainAll(ZMCConst.SlotConstraintsID.Shoe);
     }
 
     public List<SlotSave> GetAllSlots()

@@ -39,7 +39,7 @@ public class ResMan : AutoGenManagers<ResMan> {
 		}
 		// The event fires before the entries are dropped. UnloadUnusedAssets then frees assets
 		// that are no longer referenced.
-		Evt.Ins.Fire (SYLAVELConst.GameEvent.OnAssetStartToUnLoad.ToString(), allResNameToFire);
+		Evt.Ins.Fire (ZMCConst.GameEvent.OnAssetStartToUnLoad.ToString(), allResNameToFire);
 		for ( int i = 0; i < allPathHaveToRemove.Count; i++) {
 			dicResMapping.Remove ( allPathHaveToRemove [i]);
 		}

@@ -8,8 +8,8 @@ public class SoundFx : MonoBehaviour {
 	IEnumerator routinWaitForEndClip;
 	void Start () {
 		IsMuteSound (PlayerSave.Ins.GetIsMuteSound());
-		Evt.Ins.AutoRegister (SYLAVELConst.GameEvent.OnChangeSoundVolume.ToString(), OnChangeSoundVolume, this.gameObject);
-		Evt.Ins.AutoRegister (SYLAVELConst.GameEvent.IsMuteSound.ToString(), IsMuteSound, this.gameObject);
+		Evt.Ins.AutoRegister (ZMCConst.GameEvent.OnChangeSoundVolume.ToString(), OnChangeSoundVolume, this.gameObject);
+		Evt.Ins.AutoRegister (ZMCConst.GameEvent.IsMuteSound.ToString(), IsMuteSound, this.gameObject);
 
 	}
 	void IsMuteSound(object obj){

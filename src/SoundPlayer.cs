@@ -28,10 +28,10 @@ public class SoundPlayer : Crl<SoundPlayer> {
 			});
 			return;
 		}
-		Evt.Ins.AutoRegister (SYLAVELConst.GameEvent.IsMuteMusic.ToString(), IsMuteMusic, this.gameObject);
-		Evt.Ins.AutoRegister (SYLAVELConst.GameEvent.IsMuteSound.ToString(), IsMuteSound, this.gameObject);
-		Evt.Ins.AutoRegister(SYLAVELConst.GameEvent.OnLoadingScene.ToString(), OnLoadingScene, this.gameObject);
-		Evt.Ins.AutoRegister(SYLAVELConst.GameEvent.Input_ClickButton.ToString(), OnClickButton, this.gameObject);
+		Evt.Ins.AutoRegister (ZMCConst.GameEvent.IsMuteMusic.ToString(), IsMuteMusic, this.gameObject);
+		Evt.Ins.AutoRegister (ZMCConst.GameEvent.IsMuteSound.ToString(), IsMuteSound, this.gameObject);
+		Evt.Ins.AutoRegister(ZMCConst.GameEvent.OnLoadingScene.ToString(), OnLoadingScene, this.gameObject);
+		Evt.Ins.AutoRegister(ZMCConst.GameEvent.Input_ClickButton.ToString(), OnClickButton, this.gameObject);
 		IsMuteMusic (PlayerSave.Ins.GetIsMuteMusic());
 		IsMuteSound (PlayerSave.Ins.GetIsMuteSound());
 	}

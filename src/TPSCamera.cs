@@ -31,9 +31,9 @@ public class TPSCamera : MonoBehaviour {
         originalCamRight = offset;
         originalCamRight.z = 0;
 
-        Req.Ins.RegisterNotify (this.gameObject, SYLAVELConst.GameEvent.Input_DragOrientation.ToString (), OnReceiveOrientationInput);
-        Req.Ins.RegisterHandle (SYLAVELConst.GameEvent.GetRayCastHit.ToString (), OnGetRayCastHit, this.gameObject);
-        Req.Ins.RegisterHandle (SYLAVELConst.GameEvent.AskForTPSCameraTransform.ToString (), OnAskForTPSCameraTransform, this.gameObject);
+        Req.Ins.RegisterNotify (this.gameObject, ZMCConst.GameEvent.Input_DragOrientation.ToString (), OnReceiveOrientationInput);
+        Req.Ins.RegisterHandle (ZMCConst.GameEvent.GetRayCastHit.ToString (), OnGetRayCastHit, this.gameObject);
+        Req.Ins.RegisterHandle (ZMCConst.GameEvent.AskForTPSCameraTransform.ToString (), OnAskForTPSCameraTransform, this.gameObject);
 
         UpdateCamPosNLook ();
         if (target == null) {

@@ -4,9 +4,9 @@ using Newtonsoft.Json.Converters;
 using ZMCConst;
 
 /// <summary>
-/// Slot test type. isEmpty becomes false only when content is assigned outside JSON parsing.
+/// A slot holding an amount of one item. isEmpty becomes false only when content is assigned outside JSON parsing.
 /// </summary>
-public class TestSlotSave : PropertyContainer, ICloneable {
+public class SlotSave : PropertyContainer, ICloneable {
 
     BaseSave contentSave;
     [JsonProperty]
@@ -18,8 +18,19 @@ public class TestSlotSave : PropertyContainer, ICloneable {
 
     static bool isParsingJson = false;
 
-    public TestSlotSave() {
+    public SlotSave() {
 
+    }
+
+    /// <summary>
+    /// No constraint leaves the slot free for any item.
+    /// </summary>
+    public static SlotSave Create(params SlotConstraintsID[] constraints) {
+        SlotSave slotSave = new SlotSave();
+        if (constraints.Length > 0) {
+            slotSave.AddUnique(SaveProp.SlotConstraints.ToString(), new SlotConstraints(constraints));
+        }
+        return slotSave;
     }
 
     public BaseSave ContentSave {
@@ -32,6 +43,10 @@ public class TestSlotSave : PropertyContainer, ICloneable {
                 this.isEmpty = false;
             }
         }
+    }
+
+    public int GetAmount() {
+        return acAmount.Get<int>();
     }
 
     internal void SetAmount(int amount) {

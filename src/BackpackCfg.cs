@@ -1,0 +1,4 @@
+public class BackpackCfg : ConfigProperty
+{
+    public int addSlot;
+}

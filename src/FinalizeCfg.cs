@@ -1,0 +1,7 @@
+/// <summary>
+/// A placeholder on the land that becomes finalizeID once the build materials are put in.
+/// </summary>
+public class FinalizeCfg : ConfigProperty
+{
+    public ZMCConst.ObjID finalizeID;
+}

@@ -1,0 +1,6 @@
+public class FoodCfg : ConfigProperty
+{
+    public int hpFill;
+    public int hungerFill;
+    public int thirstFill;
+}

@@ -1,0 +1,4 @@
+public class HPConfig : ConfigProperty
+{
+    public int maxHP;
+}

@@ -1,0 +1,5 @@
+public class InventoryInfoCfg : ConfigProperty
+{
+    public bool stackable;
+    public int maxStackCount = 1;
+}

@@ -1,0 +1,4 @@
+public class StorageCfg : ConfigProperty
+{
+    public int storageHold;
+}

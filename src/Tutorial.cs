@@ -1,0 +1,5 @@
+public class Tutorial
+{
+    public string tutID;
+    public string tutName;
+}
