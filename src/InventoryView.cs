@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// The player's inventory slots (not the weapon and equipment slots), one copy of sampleItem each;
@@ -127,18 +128,18 @@ public class InventoryView : Crl<InventoryView>
     /// </summary>
     public static void ListenDragDrop(DragableItem item)
     {
-        item.AddDragAction((DragableItem from, UnityEngine.EventSystems.PointerEventData e) =>
+        item.AddDragAction((DragableItem from, PointerEventData e) =>
         {
             dragFrom = from;
         });
-        item.AddPointerEnterAction((DragableItem over, UnityEngine.EventSystems.PointerEventData e) =>
+        item.AddPointerEnterAction((DragableItem over, PointerEventData e) =>
         {
             if (dragFrom != null)
             {
                 dragOver = over;
             }
         });
-        item.AddPointerUpAction((DragableItem up, UnityEngine.EventSystems.PointerEventData e) =>
+        item.AddPointerUpAction((DragableItem up, PointerEventData e) =>
         {
             DragableItem from = dragFrom;
             DragableItem to = dragOver;

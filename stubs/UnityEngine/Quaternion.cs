@@ -90,12 +90,6 @@ namespace UnityEngine
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * Mathf.Rad2Deg);
-        }
-
         // Degrees in [0, 360), the inverse of Euler.
         [JsonIgnore]
         public Vector3 eulerAngles
@@ -120,7 +114,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex * 180.0 / Math.PI), Wrap(ey * 180.0 / Math.PI), Wrap(ez * 180.0 / Math.PI));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(double deg)

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: TextAsset, a text file loaded as an asset.
-using System.Text;
-
 namespace UnityEngine
 {
     public class TextAsset : Object
@@ -10,6 +8,5 @@ namespace UnityEngine
         public TextAsset(string text) { content = text ?? string.Empty; }
 
         public string text { get { return content; } }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
     }
 }
