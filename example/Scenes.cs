@@ -17,7 +17,9 @@ public static partial class Scenes
         EngineHost.RegisterScene(Const.SCENENAME_PLAYERHOME, PlayerHome);
         EngineHost.RegisterScene(Const.SCENENAME_WORLDMAP, () => { });
         EngineHost.RegisterScene(Const.SCENENAME_CONFIG, () => { });
+        EngineHost.RegisterScene("Forest", () => { });
         Prefabs();
+        LayerCollisions();
     }
 
     /// <summary>
@@ -26,7 +28,7 @@ public static partial class Scenes
     static void Bootstrap()
     {
         if (GameObject.Find("GlobalController") != null) return;
-        GameObject game = Build.Root("GlobalController", typeof(GlobalController), typeof(InventoryCrl));
+        GameObject game = Build.Root("GlobalController", typeof(GlobalController), typeof(InventoryCrl), typeof(ResLoader));
         UnityEngine.Object.DontDestroyOnLoad(game);
 
         GameObject canvas = Build.Root("MasterCanvas", typeof(RectTransform));
@@ -44,7 +46,9 @@ public static partial class Scenes
             Build.Wire((Component)Build.Child(basic, t.Name, t).GetComponent(t)).gameObject.SetActive(false);
         }
         basic.gameObject.SetActive(false);
-        Build.Wire(Build.Child(canvas, "StoreView", typeof(StoreView)).GetComponent<StoreView>()).gameObject.SetActive(false);
+        StoreView store = Build.Wire(Build.Child(canvas, "StoreView", typeof(StoreView)).GetComponent<StoreView>());
+        foreach (string tab in Enum.GetNames(typeof(StoreTab))) Build.Child(store.tabContainer, tab);
+        store.gameObject.SetActive(false);
         Build.Wire(Build.Child(canvas, "MDebug", typeof(MDebug)).GetComponent<MDebug>()).gameObject.SetActive(false);
         BluePrintView(canvas.transform);
         BuildView(canvas.transform);
@@ -62,6 +66,8 @@ public static partial class Scenes
         GameObject land = Build.Root("Land", typeof(LandCrl), typeof(LandView), typeof(LandBuilder));
         LandBuilder builder = land.GetComponent<LandBuilder>();
         builder.topViewCam = Build.Child(land, "TopViewCam");
+        builder.topViewCam.transform.position = new Vector3(0, 20, 0);
+        builder.topViewCam.transform.rotation = Quaternion.Euler(90, 0, 0);
         builder.topViewCam.SetActive(false);
 
         GameObject player = Build.Root("MainPlayer", typeof(Rigidbody), typeof(CapsuleCollider), typeof(MainPlayerCrl),
@@ -82,7 +88,7 @@ public static partial class Scenes
         GameObject cam = Build.Root("TPSCamera", typeof(TPSCamera));
         cam.tag = "TPSCamera";
         TPSCamera tpsCam = cam.GetComponent<TPSCamera>();
-        tpsCam.offset = new Vector3(0.5f, 2f, 4f);
+        tpsCam.offset = new Vector3(0.5f, 1.5f, 4f);
         tpsCam.target = player.transform;
         playerCrl.crlCam = cam.transform;
 
@@ -124,6 +130,7 @@ public static partial class Scenes
             GameObject bound = Build.Child(go, "AtkBound", typeof(SphereCollider), typeof(ColliderTriggerDispatcher));
             bound.GetComponent<SphereCollider>().radius = 15f;
             bound.GetComponent<SphereCollider>().isTrigger = true;
+            bound.layer = AtkBoundLayer;
             turret.triggerDispatcher = bound.GetComponent<ColliderTriggerDispatcher>();
             turret.triggerDispatcher.parentListener = go.transform;
         }

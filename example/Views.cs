@@ -50,6 +50,7 @@ public static partial class Scenes
         Ui(view.btnArchievement, "Notification", typeof(Image));
         Ui(view.btnChangePose, "PoseAim", typeof(Image));
         Ui(view.btnChangePose, "PoseNormal", typeof(Image));
+        view.AddResourceGroup = view.AddResourceGroup.gameObject.AddComponent<RectTransform>();
         view.AddResourceGroup.gameObject.AddComponent<CanvasGroup>();
         GameObject row = Ui(view.AddResourceGroup, "Row");
         Ui(row.transform, "Text", typeof(Text));
@@ -61,14 +62,16 @@ public static partial class Scenes
         view.sampleLevelUp.AddComponent<Text>();
         view.sampleLevelUp.SetActive(false);
         view.leaveMapWarning.gameObject.SetActive(false);
-        Wired<Minimap>(hud.GetComponent<RectTransform>(), "MiniMap");
+        Minimap map = Wired<Minimap>(hud.GetComponent<RectTransform>(), "MiniMap");
+        map.container = map.container.gameObject.AddComponent<RectTransform>();
+        ((RectTransform)map.container).sizeDelta = new Vector2(200, 200);
         return hud;
     }
 
     static void BluePrintView(Transform canvas)
     {
         BluePrintView view = Wired<BluePrintView>(canvas, "BluePrintView");
-        view.scrollRect.content = view.bluePrintContainer.gameObject.AddComponent<RectTransform>();
+        view.bluePrintContainer = view.scrollRect.content = view.bluePrintContainer.gameObject.AddComponent<RectTransform>();
         Ui(view.btnCraft, "Slider", typeof(Slider));
         Ui(view.btnLearn, "Cost", typeof(Text));
         view.gameObject.SetActive(false);
@@ -77,7 +80,7 @@ public static partial class Scenes
     static void BuildView(Transform canvas)
     {
         BuildView view = Wired<BuildView>(canvas, "BuildView");
-        Build.Wire(view.buildPanel);
+        Build.Wire(view.buildPanel).gameObject.AddComponent<RectTransform>();
         Build.Wire(view.buildInspectorPanel);
         Ui(view.buildPanel.btnVariation, "HightLight", typeof(Image));
         Ui(view.buildPanel.btnBuiding, "HightLight", typeof(Image));
@@ -133,7 +136,9 @@ public static partial class Scenes
     /// </summary>
     static void Prefabs()
     {
-        Build.Prefab<BluePrintItem>("UI/BluePrintItem");
+        BluePrintItem bpRow = EngineHost.CreatePrefab("BluePrintItem").AddComponent<BluePrintItem>();
+        bpRow.btn = bpRow.gameObject.AddComponent<Button>();
+        EngineHost.RegisterAsset("UI/BluePrintItem", Build.Wire(bpRow).gameObject);
         Build.Wire(Build.Prefab<BuildVarItem>("UI/BuildVarItem"));
         Build.Prefab<PriceItem>("UI/PriceItem");
         Build.Prefab<RequireItem>("UI/RequireItem");

@@ -18,6 +18,17 @@ public class LandObjCrl : SaveView
         Req.Ins.RegisterNotify(gameObject, GameEvent.RenderDestroyFx.ToString(), OnRenderDestroyFx);
         Req.Ins.RegisterNotify(gameObject, GameEvent.OnHarvest.ToString(), OnHarvest);
         Req.Ins.RegisterNotify(gameObject, GameEvent.OnFinishOpenLoot.ToString(), OnFinishOpenLoot);
+        Req.Ins.RegisterNotify(gameObject, ReqID.PlayMine_HarvestSound.ToString(), data => PlaySound(ReqID.PlayMine_HarvestSound));
+        Req.Ins.RegisterNotify(gameObject, ReqID.PlayMine_DepleteSound.ToString(), data => PlaySound(ReqID.PlayMine_DepleteSound));
+    }
+
+    /// <summary>
+    /// The object's SoundGroup plays its sound of that name.
+    /// </summary>
+    object PlaySound(ReqID sound)
+    {
+        Req.Ins.Notify(gameObject, GameEvent.OnPlaySound.ToString(), sound.ToString());
+        return null;
     }
 
     object OnAskForInteractType(object[] data)

@@ -41,6 +41,7 @@ namespace ZMCConst
         Zombie,
         Key,
         LockedCrate,
+        Forest,
     }
 
     public enum GameEvent

@@ -26,6 +26,19 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         static readonly Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
+        // The project's layer collision matrix: pairs of layers whose colliders never meet.
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+        }
+
+        static bool Ignored(int layer1, int layer2)
+        {
+            return ignoredLayers.Contains(layer1 < layer2 ? (layer1, layer2) : (layer2, layer1));
+        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -110,6 +123,7 @@ namespace UnityEngine
                 {
                     Collider a = cols[i], b = cols[j];
                     if (!(a.isTrigger || b.isTrigger) || ReferenceEquals(a.gameObject, b.gameObject)) continue;
+                    if (Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
                     if (!Overlap(boxes[i], boxes[j])) continue;
                     Rigidbody ra = a.attachedRigidbody;
                     if (ra != null && ra == b.attachedRigidbody) continue;   // parts of one body
@@ -142,6 +156,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed) Messages.Call(mb, message, new object[] { other });
         }
 
-        internal static void Reset() { touching.Clear(); }
+        internal static void Reset() { touching.Clear(); ignoredLayers.Clear(); }
     }
 }
