@@ -59,9 +59,10 @@ public static class Build
             else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
             {
                 var go = Child(component, f.Name);
+                if (component.transform is RectTransform || ft == typeof(RectTransform)) go.AddComponent<RectTransform>();
                 if (typeof(Selectable).IsAssignableFrom(ft) || ft == typeof(MButton)) go.AddComponent<Image>();
                 if (ft == typeof(MButton) || ft == typeof(MToggle)) go.AddComponent<Button>();
-                Component c = ft == typeof(Transform) ? go.transform : go.AddComponent(ft);
+                Component c = typeof(Transform).IsAssignableFrom(ft) ? go.transform : go.AddComponent(ft);
                 f.SetValue(component, c);
                 if (depth > 1 && ft.Assembly == typeof(GlobalController).Assembly) Wire(c, depth - 1);
             }

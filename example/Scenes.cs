@@ -76,7 +76,7 @@ public static partial class Scenes
         player.GetComponent<ColliderDelegate>().masterTF = player.transform;
         var detector = player.GetComponent<TransformDetector>();
         detector.detectLen = 2f;
-        detector.detectLayer = ~0;
+        detector.detectLayer = ~LayerMask.GetMask("Ignore Raycast");
         MainPlayerCrl playerCrl = player.GetComponent<MainPlayerCrl>();
         playerCrl.movementRid = player.GetComponent<Rigidbody>();
         GameObject avatar = Build.Child(player, "Avatar", typeof(Animator), typeof(MainPlayerAvatar));

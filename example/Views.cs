@@ -50,7 +50,6 @@ public static partial class Scenes
         Ui(view.btnArchievement, "Notification", typeof(Image));
         Ui(view.btnChangePose, "PoseAim", typeof(Image));
         Ui(view.btnChangePose, "PoseNormal", typeof(Image));
-        view.AddResourceGroup = view.AddResourceGroup.gameObject.AddComponent<RectTransform>();
         view.AddResourceGroup.gameObject.AddComponent<CanvasGroup>();
         GameObject row = Ui(view.AddResourceGroup, "Row");
         Ui(row.transform, "Text", typeof(Text));
@@ -63,7 +62,6 @@ public static partial class Scenes
         view.sampleLevelUp.SetActive(false);
         view.leaveMapWarning.gameObject.SetActive(false);
         Minimap map = Wired<Minimap>(hud.GetComponent<RectTransform>(), "MiniMap");
-        map.container = map.container.gameObject.AddComponent<RectTransform>();
         ((RectTransform)map.container).sizeDelta = new Vector2(200, 200);
         return hud;
     }
@@ -71,7 +69,7 @@ public static partial class Scenes
     static void BluePrintView(Transform canvas)
     {
         BluePrintView view = Wired<BluePrintView>(canvas, "BluePrintView");
-        view.bluePrintContainer = view.scrollRect.content = view.bluePrintContainer.gameObject.AddComponent<RectTransform>();
+        view.scrollRect.content = (RectTransform)view.bluePrintContainer;
         Ui(view.btnCraft, "Slider", typeof(Slider));
         Ui(view.btnLearn, "Cost", typeof(Text));
         view.gameObject.SetActive(false);
@@ -80,8 +78,6 @@ public static partial class Scenes
     static void BuildView(Transform canvas)
     {
         BuildView view = Wired<BuildView>(canvas, "BuildView");
-        Build.Wire(view.buildPanel).gameObject.AddComponent<RectTransform>();
-        Build.Wire(view.buildInspectorPanel);
         Ui(view.buildPanel.btnVariation, "HightLight", typeof(Image));
         Ui(view.buildPanel.btnBuiding, "HightLight", typeof(Image));
         view.gameObject.SetActive(false);

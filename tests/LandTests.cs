@@ -60,8 +60,15 @@ public class LandTests : GameTest
         EngineHost.Run(0.5f);
         Assert.True(TPSView.Ins.btnInteract.gameObject.activeSelf);
         BaseSave treeBS = SaveOf(tree);
+        SoundFx chop = Build.Child(tree, "Chop", typeof(AudioSource), typeof(SoundFx)).GetComponent<SoundFx>();
+        chop.audioSource = chop.GetComponent<AudioSource>();
+        chop.audioSource.clip = AudioClip.Create("chop", 5f);
+        SoundGroup sounds = tree.AddComponent<SoundGroup>();
+        sounds.masterTF = tree.transform;
+        sounds.listSound = new List<SoundGroup.SoundPlayBack> { new SoundGroup.SoundPlayBack { soundFx = chop, refName = ReqID.PlayMine_HarvestSound.ToString() } };
         TPSView.Ins.btnInteract.AutoClick();
         EngineHost.Run(1f);
+        Assert.True(chop.audioSource.isPlaying);
         Assert.Equal(75, SavePropUtil.Ins.GetHP(treeBS));
         Assert.Equal(49f, SavePropUtil.Ins.GetItemDuration(hatchet));
         for (int i = 0; i < 3; i++) { TPSView.Ins.btnInteract.AutoClick(); EngineHost.Run(1f); }
