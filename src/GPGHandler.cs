@@ -1,3 +1,4 @@
+// Stand-in for the sign-in service, which is not rebuilt: the player stays signed out.
 using System;
 using UnityEngine;
 
