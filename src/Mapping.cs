@@ -55,12 +55,6 @@ public class Mapping : MonoBehaviour
         if (!dicSprite.TryGetValue(path, out sprite))
         {
             sprite = Resources.Load<Sprite>(path);
-            if (sprite == null)
-            {
-                // Missing art: a blank placeholder named after the path.
-                sprite = new Sprite();
-                sprite.name = path;
-            }
             dicSprite.Add(path, sprite);
         }
         return sprite;

@@ -14,11 +14,17 @@ namespace UnityEngine
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        // A missing asset (or one of another type) is null, as in Unity.
+        // A missing asset (or one of another type) is null, as in Unity; missing art (a sprite, a sound) is a blank placeholder.
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (registered.TryGetValue(path, out Object asset))
                 return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+            if (systemTypeInstance == typeof(Sprite) || systemTypeInstance == typeof(AudioClip))
+            {
+                Object art = systemTypeInstance == typeof(Sprite) ? new Sprite() : (Object)AudioClip.Create(path, 0f);
+                art.name = path;
+                return registered[path] = art;
+            }
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             if (loadedFiles.TryGetValue(path, out TextAsset text)) return text;
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? string.Empty);
