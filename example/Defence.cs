@@ -30,6 +30,7 @@ public static partial class Scenes
         {
             Object.Destroy(turret.avatar.gameObject);
             var avatar = Build.Wire(Build.Child(go, "CommonAvatar", typeof(CommonTurretAvatar)).GetComponent<CommonTurretAvatar>());
+            avatar.gunFireFx.audioSource.clip = AudioClip.Create("GunFire", 0.3f);
             avatar.listGunGroup = new[] { Build.Child(avatar, "GunGroup").transform };
             avatar.listBarrels = new Transform[barrels];
             avatar.listMuzzle = new Muzzle[barrels];
@@ -58,9 +59,12 @@ public static partial class Scenes
         go.layer = LayerMask.NameToLayer(Const.LAYERNAME_ZOMBIE);
         go.GetComponent<ColliderDelegate>().masterTF = go.transform;
         go.GetComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        go.GetComponent<BoxCollider>().center = Vector3.up;
         go.transform.position = position;
         GameObject avatar = Build.Child(go, "Avatar", typeof(Animator), typeof(AIRootMotion), typeof(AtkPerform), typeof(BloodRenderer),
-            typeof(BoomerDiePerform), typeof(BoomerCustomLogic), typeof(ZombieAnimEvtFwd), typeof(AnimEventListener));
+            typeof(BoomerDiePerform), typeof(BoomerCustomLogic), typeof(ZombieAnimEvtFwd));
+        // The model's own animation events go to its listener, not to the parts' OnAnimEvent handlers.
+        Build.Child(avatar, "Model", typeof(AnimEventListener));
         Animator animator = avatar.GetComponent<Animator>();
         foreach (var part in avatar.GetComponents<MonoBehaviour>())
         {

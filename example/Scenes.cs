@@ -49,6 +49,8 @@ public static partial class Scenes
         StoreView store = Build.Wire(Build.Child(canvas, "StoreView", typeof(StoreView)).GetComponent<StoreView>());
         foreach (string tab in Enum.GetNames(typeof(StoreTab))) Build.Child(store.tabContainer, tab);
         store.gameObject.SetActive(false);
+        Cheater cheater = Build.Wire(Build.Child(canvas, "Cheater", typeof(Cheater)).GetComponent<Cheater>());
+        cheater.cheatTF.gameObject.SetActive(false);
         Build.Wire(Build.Child(canvas, "MDebug", typeof(MDebug)).GetComponent<MDebug>()).gameObject.SetActive(false);
         BluePrintView(canvas.transform);
         BuildView(canvas.transform);
@@ -70,13 +72,14 @@ public static partial class Scenes
         builder.topViewCam.transform.rotation = Quaternion.Euler(90, 0, 0);
         builder.topViewCam.SetActive(false);
 
+        GameObject ground = Build.Root("Ground", typeof(BoxCollider));
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        ground.GetComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+
         GameObject player = Build.Root("MainPlayer", typeof(Rigidbody), typeof(CapsuleCollider), typeof(MainPlayerCrl),
-            typeof(CharacterStat), typeof(TransformDetector), typeof(ColliderDelegate));
+            typeof(CharacterStat), typeof(ColliderDelegate));
         player.tag = "MainAvatar";
         player.GetComponent<ColliderDelegate>().masterTF = player.transform;
-        var detector = player.GetComponent<TransformDetector>();
-        detector.detectLen = 2f;
-        detector.detectLayer = ~LayerMask.GetMask("Ignore Raycast");
         MainPlayerCrl playerCrl = player.GetComponent<MainPlayerCrl>();
         playerCrl.movementRid = player.GetComponent<Rigidbody>();
         GameObject avatar = Build.Child(player, "Avatar", typeof(Animator), typeof(MainPlayerAvatar));
@@ -84,6 +87,22 @@ public static partial class Scenes
         avatar.GetComponent<MainPlayerAvatar>().animator = avatar.GetComponent<Animator>();
         avatar.GetComponent<MainPlayerAvatar>().weaponHolder = Build.Child(avatar, "WeaponHolder").transform;
         playerCrl.avatarTF = avatar.transform;
+        // The detector turns with the avatar, its ray at knee height above the ground.
+        var detector = Build.Child(avatar, "Detector", typeof(TransformDetector)).GetComponent<TransformDetector>();
+        detector.transform.localPosition = new Vector3(0, 0.5f, 0);
+        detector.detectLen = 2f;
+        detector.detectLayer = ~LayerMask.GetMask("Ignore Raycast");
+        Speaker speaker = Build.Child(player, "Speaker", typeof(Speaker)).GetComponent<Speaker>();
+        speaker.listSoundName = new System.Collections.Generic.List<string>();
+        speaker.listSoundAudio = new System.Collections.Generic.List<AudioSource>();
+        foreach (WeaponCfg gun in Config.GetListConfig<WeaponCfg>().Values)
+        {
+            if (string.IsNullOrEmpty(gun.shootSoundName)) continue;
+            AudioSource source = speaker.gameObject.AddComponent<AudioSource>();
+            source.clip = AudioClip.Create(gun.shootSoundName, 0.5f);
+            speaker.listSoundName.Add(gun.shootSoundName);
+            speaker.listSoundAudio.Add(source);
+        }
 
         GameObject cam = Build.Root("TPSCamera", typeof(TPSCamera));
         cam.tag = "TPSCamera";
@@ -100,12 +119,17 @@ public static partial class Scenes
         LandObject(ObjID.Tree, new Vector3(0, 0, 10));
         LandObject(ObjID.Rock, new Vector3(5, 0, 10));
         LandObject(ObjID.LootBox, new Vector3(-5, 0, 10));
+        LandObject(ObjID.Branch, new Vector3(-10, 0, 10));
+        LandObject(ObjID.LockedCrate, new Vector3(10, 0, 10));
+        LandObject(ObjID.WallFrame, new Vector3(-15, 0, 10));
+        LandObject(ObjID.Truck, new Vector3(15, 0, 10));
         GameObject boundary = Build.Child((Transform)null, "Boundary", typeof(BoxCollider), typeof(TriggerNotice));
         boundary.transform.position = new Vector3(0, 0, 60);
         boundary.GetComponent<BoxCollider>().size = new Vector3(100, 10, 2);
         boundary.GetComponent<BoxCollider>().isTrigger = true;
         boundary.GetComponent<TriggerNotice>().masterTF = boundary.transform;
 
+        ground.SetActive(true);
         land.SetActive(true);
         player.SetActive(true);
         cam.SetActive(true);
@@ -123,10 +147,25 @@ public static partial class Scenes
         go.GetComponent<ColliderDelegate>().masterTF = go.transform;
         go.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);
         go.transform.position = position;
+        if (id == ObjID.Tree || id == ObjID.Rock || id == ObjID.Branch)
+        {
+            SoundGroup sounds = go.AddComponent<SoundGroup>();
+            sounds.masterTF = go.transform;
+            sounds.listSound = new System.Collections.Generic.List<SoundGroup.SoundPlayBack>();
+            foreach (ReqID sound in new[] { ReqID.PlayMine_HarvestSound, ReqID.PlayMine_DepleteSound })
+            {
+                SoundFx fx = Build.Child(go, sound.ToString(), typeof(AudioSource), typeof(SoundFx)).GetComponent<SoundFx>();
+                fx.audioSource = fx.GetComponent<AudioSource>();
+                fx.audioSource.clip = AudioClip.Create(sound.ToString(), 1f);
+                sounds.listSound.Add(new SoundGroup.SoundPlayBack { soundFx = fx, refName = sound.ToString() });
+            }
+        }
         if (id == ObjID.Turret)
         {
             TurretAI turret = go.GetComponent<TurretAI>();
-            turret.avatar = Build.Wire(Build.Child(go, "Avatar", typeof(BasicTurretAvatar)).GetComponent<BasicTurretAvatar>());
+            var avatar = Build.Wire(Build.Child(go, "Avatar", typeof(BasicTurretAvatar)).GetComponent<BasicTurretAvatar>());
+            avatar.gunFireFx.audioSource.clip = AudioClip.Create("GunFire", 0.3f);
+            turret.avatar = avatar;
             GameObject bound = Build.Child(go, "AtkBound", typeof(SphereCollider), typeof(ColliderTriggerDispatcher));
             bound.GetComponent<SphereCollider>().radius = 15f;
             bound.GetComponent<SphereCollider>().isTrigger = true;

@@ -50,6 +50,7 @@ public static partial class Scenes
         Ui(view.btnArchievement, "Notification", typeof(Image));
         Ui(view.btnChangePose, "PoseAim", typeof(Image));
         Ui(view.btnChangePose, "PoseNormal", typeof(Image));
+        view.btnChangePose.transform.GetChild(0).gameObject.SetActive(false);
         view.AddResourceGroup.gameObject.AddComponent<CanvasGroup>();
         GameObject row = Ui(view.AddResourceGroup, "Row");
         Ui(row.transform, "Text", typeof(Text));
@@ -107,6 +108,7 @@ public static partial class Scenes
         GameObject reward = Ui(Ui(missionItem.transform, "Reward").transform, "RewardItem");
         Ui(reward.transform, "Icon", typeof(Image));
         Ui(reward.transform, "Amount", typeof(Text));
+        reward.SetActive(false);
 
         GameObject gloss = Ui(view.contentContainer, "Glossary");
         GameObject glossItem = Ui(Ui(gloss.transform, "ItemContainer").transform, "Item");
@@ -135,12 +137,22 @@ public static partial class Scenes
         BluePrintItem bpRow = EngineHost.CreatePrefab("BluePrintItem").AddComponent<BluePrintItem>();
         bpRow.btn = bpRow.gameObject.AddComponent<Button>();
         EngineHost.RegisterAsset("UI/BluePrintItem", Build.Wire(bpRow).gameObject);
+        bpRow.HL.gameObject.SetActive(false);
         Build.Wire(Build.Prefab<BuildVarItem>("UI/BuildVarItem"));
         Build.Prefab<PriceItem>("UI/PriceItem");
         Build.Prefab<RequireItem>("UI/RequireItem");
         Build.Prefab<DialogConfirm>("UI/DialogConfirm");
         Build.Prefab<DialogContainer>("UI/DialogContainer");
         Build.Prefab<DialogSettings>("UI/DialogSettings");
+        DialogTutorial tutorial = Build.Prefab<DialogTutorial>("UI/DialogTutorial");
+        tutorial.listTutorialSprites = new System.Collections.Generic.List<Sprite>();
+        tutorial.listThump = new System.Collections.Generic.List<Image>();
+        tutorial.listText = new System.Collections.Generic.List<Text>();
+        for (int i = 1; i <= 3; i++)
+        {
+            tutorial.listThump.Add(Ui(tutorial, "Thump" + i, typeof(Image)).GetComponent<Image>());
+            tutorial.listText.Add(Ui(tutorial, "Text" + i, typeof(Text)).GetComponent<Text>());
+        }
         EngineHost.RegisterAsset("Others/MuzzleFlash", EngineHost.CreatePrefab("MuzzleFlash"));
         foreach (ZMCConst.ObjID id in new[] { ZMCConst.ObjID.Tree, ZMCConst.ObjID.Rock, ZMCConst.ObjID.LootBox, ZMCConst.ObjID.WoodWall,
             ZMCConst.ObjID.WallFrame, ZMCConst.ObjID.Rubble, ZMCConst.ObjID.WoodStorage, ZMCConst.ObjID.Campfire, ZMCConst.ObjID.Truck,

@@ -6,8 +6,9 @@ using ZMCConst;
 /// <summary>
 /// Hits on the land: bullets (turrets, the player's gun) and the player's melee take HP from the
 /// hit object's save (or from the player's survival stat); the hit object hears OnGetHit and
-/// renders its damage. Answers AskForHP and whether the base is under attack (a horde attack lasts
-/// zombieHordAtkDuration seconds). Made on demand.
+/// renders its damage, and a structure brought down to 0 HP leaves rubble. Answers AskForHP and
+/// whether the base is under attack (a horde attack lasts zombieHordAtkDuration seconds). Made on
+/// demand.
 /// </summary>
 public class CombatCrl : MonoBehaviour
 {
@@ -204,5 +205,28 @@ public class CombatCrl : MonoBehaviour
         {
             lob.RenderDmg_(hp / (float)hpCfg.maxHP);
         }
+        DetailInfoCfg detail = GameUtil.Ins.GetCfg<DetailInfoCfg>(bs);
+        if (hp == 0 && detail != null && detail.listBuildMaterials.Count > 0)
+        {
+            ReplaceByRubble(targetTF.gameObject, bs);
+        }
+    }
+
+    /// <summary>
+    /// A destroyed structure leaves rubble in its place, on the land and in the map save; salvaging
+    /// it gives back part of what the structure was built from.
+    /// </summary>
+    void ReplaceByRubble(GameObject structureGO, BaseSave structureBS)
+    {
+        BaseSave rubbleBS = GameUtil.Ins.CreateEmptyBS(ObjID.Rubble);
+        SavePropUtil.Ins.SetReplaceObjID(rubbleBS, structureBS.objID);
+        GameObject rubbleGO = LandView.Ins.CreateGO(rubbleBS);
+        LandCrl.Ins.GetCurrentMapSave().AddSave(rubbleBS);
+        rubbleGO.transform.position = structureGO.transform.position;
+        rubbleGO.transform.rotation = structureGO.transform.rotation;
+        LandView.Ins.NotifyLandObjCrl(rubbleGO, rubbleBS);
+
+        LandCrl.Ins.Delete(structureBS);
+        Destroy(structureGO);
     }
 }

@@ -38,6 +38,11 @@ public class DialogController
         return Create<DialogSettings>("UI/DialogSettings");
     }
 
+    public DialogTutorial CreateDialogTutorial()
+    {
+        return Create<DialogTutorial>("UI/DialogTutorial");
+    }
+
     T Create<T>(string path) where T : Component
     {
         GameObject go = Object.Instantiate(Resources.Load<GameObject>(path));

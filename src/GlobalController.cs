@@ -153,6 +153,17 @@ public class GlobalController : MonoBehaviour {
         Evt.Ins.AutoRegister (GameEvent.OnTriggerEnter.ToString (), OnTriggerEnter_, gameObject);
         Evt.Ins.AutoRegister (GameEvent.OnTriggerExit.ToString (), OnTriggerExit_, gameObject);
         Evt.Ins.AutoRegister (GameEvent.Input_AddSP.ToString (), OnAddSP, gameObject);
+        Evt.Ins.AutoRegister (GameEvent.Input_OnTouchGlossary.ToString (), OnTouchGlossary, gameObject);
+    }
+    void OnTouchGlossary (System.Object obj) {
+        var tutID = (string)obj;
+        Tutorial tut = GameUtil.Ins.GetCfg<TutorialCfg> (ObjID.TutorialCfg).listTut.Find (t => t.tutID == tutID);
+        DialogTutorial dialog = DialogController.Ins.CreateDialogTutorial ();
+        DialogController.Ins.Show (dialog.transform);
+        dialog.SetName (Language.Ins.Get (tut.tutName));
+        dialog.SetIcons (tutID);
+        dialog.SetTexts (tut.listText);
+        dialog.SetCloseAction (() => DialogController.Ins.Hide (dialog.transform));
     }
     void OnPlayerMoveToMap (System.Object obj) {
         var playerJourney = PlayerSave.Ins.GetPlayerJourney ();

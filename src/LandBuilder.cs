@@ -94,6 +94,13 @@ public class LandBuilder : MonoBehaviour
         {
             return;
         }
+        ObjTag limitTag;
+        int limit = GameUtil.Ins.GetBuildLimit(buildingID, out limitTag);
+        if (limit != -1 && CountOnLand(limitTag) >= limit)
+        {
+            Crl<Notice>.Ins.ShowNotice(Language.Ins.GetFormat("Limit : {0}", limit + string.Empty), false);
+            return;
+        }
         if (!Cheater.isCheatCostOn)
         {
             ResourcePack[] buildMats = Config.Get<DetailInfoCfg>(buildingID).listBuildMaterials.ToArray();
@@ -113,6 +120,18 @@ public class LandBuilder : MonoBehaviour
         previewGO = null;
         previewBS = null;
         Crl<BuildView>.Ins.ShowBuildPanel(false);
+    }
+
+    /// <summary>
+    /// How many objects on the current map carry the tag.
+    /// </summary>
+    int CountOnLand(ObjTag tag)
+    {
+        return LandCrl.Ins.GetCurrentMapSave().listBaseSave.FindAll(bs =>
+        {
+            TagCfg tagCfg = GameUtil.Ins.GetCfg<TagCfg>(bs);
+            return tagCfg != null && tagCfg.IsTag(tag);
+        }).Count;
     }
 
     /// <summary>

@@ -59,6 +59,7 @@ public class AchievementTests : GameTest
         Transform mission = Row(view, 1);
         Assert.Contains(">3<", Text(mission, "Progress"));
         Assert.Equal(1f, Utils.FindDeepChild(mission, "Slider").GetComponent<Slider>().value);
+        Assert.False(Utils.FindDeepChild(mission, "Reward").GetChild(0).gameObject.activeSelf);
         Assert.Equal("5", Text(Utils.FindDeepChild(mission, "Reward").GetChild(1), "Amount"));
         Utils.FindDeepChild(mission, "btnClaim").GetComponent<Button>().onClick.Invoke();
         EngineHost.Step(0.02f);
@@ -73,6 +74,21 @@ public class AchievementTests : GameTest
         view.verticalList.GetChild(2).GetComponent<Button>().onClick.Invoke();
         Assert.True(view.contentContainer.GetChild(2).gameObject.activeSelf);
         Assert.Equal("How to harvest", Text(Row(view, 2), "Desc"));
+
+        // Its View button opens the tutorial, which can be closed once its countdown has run.
+        Utils.FindDeepChild(Row(view, 2), "btnView").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Step(0.02f);
+        DialogTutorial tutorial = Object.FindObjectOfType<DialogTutorial>();
+        Assert.Equal("How to harvest", tutorial.tutName.text);
+        Assert.Equal("Walk up to a tree or a rock.", tutorial.listText[0].text);
+        EngineHost.Run(1.1f, 0.1f);
+        Assert.Equal("Close in 4s", tutorial.countDown.text);
+        Assert.False(tutorial.btnClose.button.interactable);
+        EngineHost.Run(4.5f, 0.1f);
+        Assert.False(tutorial.countDown.gameObject.activeSelf);
+        tutorial.btnClose.button.onClick.Invoke();
+        EngineHost.Step(0.02f);
+        Assert.True(tutorial == null);
     }
 
     [Fact]

@@ -43,6 +43,7 @@ public class BluePrintTests : GameTest
         Assert.True(view.gameObject.activeSelf);
         Assert.Equal("Points : 10", view.remainSkillPoints.text);
         Assert.Equal("Stone Hatchet", view.panelItemName.text);
+        Assert.Single(view.bluePrintContainer.GetComponentsInChildren<BluePrintItem>(true), r => r.HL.gameObject.activeSelf);
         Assert.True(view.btnCraft.gameObject.activeSelf);
         Assert.True(Row(view, "Iron Spear").lockImg.gameObject.activeSelf);
         Assert.False(Row(view, "Wood Wall").gameObject.activeSelf);
@@ -144,12 +145,17 @@ public class BluePrintTests : GameTest
         Item(view.buildPanel.buildVarContainer, "Wood Wall (Metal)").btn.onClick.Invoke();
         BuildInspectorPanel inspector = view.buildInspectorPanel;
         Assert.True(inspector.btnFlip.gameObject.activeSelf);
+        // A tap on open ground under the top view camera moves the preview there.
+        var ground = new PointerEventData(null) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+        view.inputDrag.OnPointerDown(ground);
+        view.inputDrag.OnPointerUp(ground);
         inspector.btnRotate.onClick.Invoke();
         inspector.btnFlip.onClick.Invoke();
         inspector.btnConfirm.onClick.Invoke();
         EngineHost.Step(0.02f);
 
         BaseSave wall = LandCrl.Ins.GetCurrentMapSave().listBaseSave.Single(bs => bs.objID == ObjID.WoodWall);
+        Assert.True(SavePropUtil.Ins.GetPosition(wall).magnitude < 1e-3f);
         Assert.Equal(BuildVarID.Metal, SavePropUtil.Ins.GetVarID(wall));
         Assert.Equal(90f, SavePropUtil.Ins.GetRotation(wall).y, 3);
         Assert.Equal(-1f, SavePropUtil.Ins.GetScale(wall).x, 3);
@@ -180,5 +186,27 @@ public class BluePrintTests : GameTest
         Assert.False(view.gameObject.activeSelf);
         Assert.True(TPSView.Ins.gameObject.activeSelf);
         Assert.True(LandCrl.Ins.mainCharTF.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BuildModeRefusesAStructureOverItsLimitAndChargesNothing()
+    {
+        Boot();
+        PlayerSave.Ins.GetListBluePrints().Add(ObjID.Turret);
+        InventoryCrl.Ins.AddToInventory(GameUtil.Ins.CreateEmptyBS(ObjID.Wood), 30);
+        InventoryCrl.Ins.AddToInventory(GameUtil.Ins.CreateEmptyBS(ObjID.Stone), 30);
+        GlobalController.Ins.OnPressBuild(ObjID.Turret);
+        EngineHost.Step(0.02f);
+        BuildView view = Crl<BuildView>.Ins;
+        for (int i = 0; i < 3; i++)
+        {
+            Item(view.buildPanel.structureContainer, "Turret").btn.onClick.Invoke();
+            view.buildInspectorPanel.btnConfirm.onClick.Invoke();
+            EngineHost.Step(0.02f);
+        }
+        Assert.Equal("Limit : 2", NoticeText());
+        Assert.Equal(2, LandCrl.Ins.GetCurrentMapSave().listBaseSave.Count(bs => bs.objID == ObjID.Turret));
+        Assert.Equal(10, InventoryCrl.Ins.GetCountFor(ObjID.Wood));
+        Assert.Equal(10, InventoryCrl.Ins.GetCountFor(ObjID.Stone));
     }
 }

@@ -66,6 +66,7 @@ public class DefenceTests : GameTest
         Assert.True((avatar.yawPart.forward - new Vector3(0.6f, 0, 0.8f)).magnitude < 1e-3f);
         Assert.InRange(avatar.gun.localPosition.z, -0.075f, -0.001f);
         Assert.Equal(1, avatar.gunMuzzle.transform.childCount);
+        Assert.True(avatar.gunFireFx.audioSource.isPlaying);
     }
 
     // J18: a boomer driven through the notifications its parts register
@@ -96,8 +97,9 @@ public class DefenceTests : GameTest
         animator.Play("Atk");
         Assert.False(Req.Ins.Get<bool>(boomer, GameEvent.AIAskForApproachValid.ToString()));
 
-        avatar.SendMessage("OnAnimEvent", "Step");
-        Assert.Equal(avatar, animEvents[0].senderGO);
+        GameObject model = avatar.GetComponentInChildren<AnimEventListener>().gameObject;
+        model.SendMessage("OnAnimEvent", "Step");
+        Assert.Equal(model, animEvents[0].senderGO);
         Assert.Equal("Step", animEvents[0].eventName);
         avatar.SendMessage("OnAnimEvt", "OnFinishAtk");
         Assert.False(die.upperPart.activeSelf);

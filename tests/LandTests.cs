@@ -18,10 +18,9 @@ public class LandTests : GameTest
     /// <summary>
     /// A structure standing on the land as build mode leaves it: its object and its save in the map.
     /// </summary>
-    static GameObject Place(ObjID id, Vector3 position, System.Action<BaseSave> setUp = null)
+    static GameObject Place(ObjID id, Vector3 position)
     {
         BaseSave bs = GameUtil.Ins.CreateEmptyBS(id);
-        if (setUp != null) setUp(bs);
         GameObject go = LandView.Ins.CreateGO(bs);
         go.transform.position = position;
         LandCrl.Ins.GetCurrentMapSave().AddSave(bs);
@@ -40,6 +39,16 @@ public class LandTests : GameTest
     }
 
     static BaseSave SaveOf(GameObject go) { return LandView.Ins.GetBaseSaveOnLand(go); }
+
+    /// <summary>
+    /// A bullet fired at the object's middle from 10 m in front of it, as the game's shooters report one.
+    /// </summary>
+    static void Shoot(GameObject go, int dmg)
+    {
+        var ray = new Ray(go.transform.position + new Vector3(0, 0.5f, -10), Vector3.forward);
+        Assert.True(Physics.Raycast(ray, out RaycastHit hit, 20f));
+        Evt.Ins.Fire(GameEvent.OnBulletHitObj.ToString(), new BulletHitObjInfo(dmg, LandCrl.Ins.mainCharTF, hit, ray));
+    }
 
     [Fact]
     public void HarvestNeedsTheToolWearsItAndDropsWhenHPRunsOut()
@@ -60,15 +69,11 @@ public class LandTests : GameTest
         EngineHost.Run(0.5f);
         Assert.True(TPSView.Ins.btnInteract.gameObject.activeSelf);
         BaseSave treeBS = SaveOf(tree);
-        SoundFx chop = Build.Child(tree, "Chop", typeof(AudioSource), typeof(SoundFx)).GetComponent<SoundFx>();
-        chop.audioSource = chop.GetComponent<AudioSource>();
-        chop.audioSource.clip = AudioClip.Create("chop", 5f);
-        SoundGroup sounds = tree.AddComponent<SoundGroup>();
-        sounds.masterTF = tree.transform;
-        sounds.listSound = new List<SoundGroup.SoundPlayBack> { new SoundGroup.SoundPlayBack { soundFx = chop, refName = ReqID.PlayMine_HarvestSound.ToString() } };
+        SoundFx chop = tree.GetComponent<SoundGroup>().listSound[0].soundFx;
         TPSView.Ins.btnInteract.AutoClick();
-        EngineHost.Run(1f);
+        EngineHost.Run(0.5f);
         Assert.True(chop.audioSource.isPlaying);
+        EngineHost.Run(0.5f);
         Assert.Equal(75, SavePropUtil.Ins.GetHP(treeBS));
         Assert.Equal(49f, SavePropUtil.Ins.GetItemDuration(hatchet));
         for (int i = 0; i < 3; i++) { TPSView.Ins.btnInteract.AutoClick(); EngineHost.Run(1f); }
@@ -83,13 +88,23 @@ public class LandTests : GameTest
         Assert.InRange(InventoryCrl.Ins.GetCountFor(ObjID.Stone), 5, 7);
         Assert.Equal(20, Stat.GetExp());
         Assert.True(rock == null);
+
+        // The detector turns with the player: facing right, it finds the branch and picks it up by hand.
+        int wood = InventoryCrl.Ins.GetCountFor(ObjID.Wood);
+        player.position = new Vector3(-12.5f, 0, 10);
+        Evt.Ins.Fire(GameEvent.Input_DragOrientation.ToString(), new Vector2(Screen.width / 2f, 0));
+        EngineHost.Run(0.5f);
+        TPSView.Ins.btnInteract.AutoClick();
+        EngineHost.Run(1.5f);
+        Assert.Equal(wood + 1, InventoryCrl.Ins.GetCountFor(ObjID.Wood));
+        Assert.Null(GameObject.Find("Branch"));
     }
 
     [Fact]
     public void LootTakesTheRequiredItemRollsOnceAndMovesItemsToTheInventory()
     {
         Boot();
-        GameObject crate = Place(ObjID.LockedCrate, new Vector3(-5, 0, 0));
+        GameObject crate = GameObject.Find("LockedCrate");
         Interact(crate);
         Assert.Equal("Need Key to open this container", Crl<Notice>.Ins.text.text);
         Assert.False(Crl<StorageView>.Ins.gameObject.activeSelf);
@@ -124,7 +139,8 @@ public class LandTests : GameTest
     public void RepairCostsMaterialsByDamageAndSalvageReturnsAShareAndRemovesTheRubble()
     {
         Boot();
-        GameObject wall = Place(ObjID.WoodWall, new Vector3(10, 0, 0), bs => { SavePropUtil.Ins.GetHP(bs); SavePropUtil.Ins.SetHP(bs, 100); });
+        GameObject wall = Place(ObjID.WoodWall, new Vector3(10, 0, 0));
+        Shoot(wall, 100);
         Assert.Equal(InteractionType.Repair, Req.Ins.Get(wall, GameEvent.AskForInteractType.ToString()));
         Interact(wall);
         Assert.Equal("Insufficient resources to repair", Crl<Notice>.Ins.text.text);
@@ -133,8 +149,16 @@ public class LandTests : GameTest
         Assert.Equal(3, InventoryCrl.Ins.GetCountFor(ObjID.Wood));
         Assert.Equal(200, SavePropUtil.Ins.GetHP(SaveOf(wall)));
 
-        GameObject rubble = Place(ObjID.Rubble, new Vector3(15, 0, 0), bs => SavePropUtil.Ins.SetReplaceObjID(bs, ObjID.WoodWall));
-        BaseSave rubbleBS = SaveOf(rubble);
+        // Shot down, the wall leaves rubble in its place that remembers it.
+        BaseSave wallBS = SaveOf(wall);
+        Shoot(wall, 250);
+        EngineHost.Step(0.02f);
+        Assert.True(wall == null);
+        Assert.DoesNotContain(wallBS, LandCrl.Ins.GetCurrentMapSave().listBaseSave);
+        BaseSave rubbleBS = LandCrl.Ins.GetCurrentMapSave().listBaseSave.Find(bs => bs.objID == ObjID.Rubble);
+        GameObject rubble = LandView.Ins.GetGOOnLand(rubbleBS);
+        Assert.Equal(new Vector3(10, 0, 0), rubble.transform.position);
+        Assert.Equal(ObjID.WoodWall, SavePropUtil.Ins.GetReplaceObjID(rubbleBS));
         Interact(rubble, 2f);
         Assert.InRange(InventoryCrl.Ins.GetCountFor(ObjID.Wood) - 3, 2, (Const.MAXPERC_SALVAGE - 1) / 10);
         Assert.True(rubble == null);
@@ -145,7 +169,7 @@ public class LandTests : GameTest
     public void FinalizeFillsTheSlotsAndReplacesThePlaceholder()
     {
         Boot();
-        GameObject frame = Place(ObjID.WallFrame, new Vector3(10, 0, 5));
+        GameObject frame = GameObject.Find("WallFrame");
         BaseSave frameBS = SaveOf(frame);
         Give(ObjID.Wood, 6);
         Interact(frame);
@@ -163,7 +187,7 @@ public class LandTests : GameTest
         List<BaseSave> map = LandCrl.Ins.GetCurrentMapSave().listBaseSave;
         Assert.DoesNotContain(frameBS, map);
         BaseSave wallBS = map.Find(bs => bs.objID == ObjID.WoodWall);
-        Assert.Equal(new Vector3(10, 0, 5), SavePropUtil.Ins.GetPosition(wallBS));
+        Assert.Equal(new Vector3(-15, 0, 10), SavePropUtil.Ins.GetPosition(wallBS));
         Assert.NotNull(LandView.Ins.GetGOOnLand(wallBS));
     }
 
@@ -182,7 +206,7 @@ public class LandTests : GameTest
         Assert.True(Crl<ProductionView>.Ins.gameObject.activeSelf);
         Assert.Equal(4, Crl<ProductionView>.Ins.itemContainer.GetComponentsInChildren<InventoryItem>().Length);
 
-        GameObject truck = Place(ObjID.Truck, new Vector3(30, 0, 0));
+        GameObject truck = GameObject.Find("Truck");
         Interact(truck);
         Assert.True(VehicleView.Ins.gameObject.activeSelf);
         Assert.Equal("Fuel : 0", VehicleView.Ins.fuel.text);

@@ -86,7 +86,9 @@ public class MetaTests : GameTest
     public void SoundGroupPlaysOneAtATimeAndFxAndSpeakerFollowMuteAndVolume()
     {
         Boot();
+        // As the settings dialog mutes: the save for sounds made later, the event for those playing.
         PlayerSave.Ins.SetIsMuteSound(true);
+        Evt.Ins.Fire(GameEvent.IsMuteSound.ToString(), true);
         var master = new GameObject("Zombie");
         var group = master.AddComponent<SoundGroup>();
         group.masterTF = master.transform;
@@ -95,10 +97,7 @@ public class MetaTests : GameTest
             new SoundGroup.SoundPlayBack { soundFx = idle, isDefaultState = true, refName = "idle" },
             new SoundGroup.SoundPlayBack { soundFx = attack, refName = "atk,bite" },
         };
-        var speaker = Build.Child(master, "Speaker", typeof(Speaker), typeof(AudioSource)).GetComponent<Speaker>();
-        speaker.listSoundName = new List<string> { "shot" };
-        speaker.listSoundAudio = new List<AudioSource> { speaker.GetComponent<AudioSource>() };
-        speaker.listSoundAudio[0].clip = AudioClip.Create("shot", 1f);
+        Speaker speaker = LandCrl.Ins.mainCharTF.GetComponentInChildren<Speaker>();
         EngineHost.Step(0.02f);
         Assert.True(idle.audioSource.mute);
         Assert.True(speaker.listSoundAudio[0].mute);
@@ -116,9 +115,9 @@ public class MetaTests : GameTest
         Assert.Equal(0.5f, attack.audioSource.volume);
         Assert.False(attack.audioSource.mute);
         Assert.Equal(0.5f, speaker.listSoundAudio[0].volume);
-        Evt.Ins.Fire(GameEvent.OnPlaySound.ToString(), LandCrl.Ins.mainCharTF, "shot");
+        Evt.Ins.Fire(GameEvent.OnPlaySound.ToString(), master.transform, "PistolShot");
         Assert.False(speaker.listSoundAudio[0].isPlaying);
-        Evt.Ins.Fire(GameEvent.OnPlaySound.ToString(), master.transform, "shot");
+        Evt.Ins.Fire(GameEvent.OnPlaySound.ToString(), LandCrl.Ins.mainCharTF, "PistolShot");
         Assert.True(speaker.listSoundAudio[0].isPlaying);
     }
 
@@ -126,8 +125,7 @@ public class MetaTests : GameTest
     public void CheatPanelAddsALevelResetsTutorialsFiresItsEventsAndWaivesCosts()
     {
         Boot();
-        Cheater cheater = Build.Wire(new GameObject("Cheater").AddComponent<Cheater>());
-        EngineHost.Step(0.02f);
+        Cheater cheater = Object.FindObjectOfType<Cheater>();
         Assert.False(cheater.btnCheat.interactable);
         int sp = PlayerSave.Ins.GetSkillPoint();
         cheater.btnAdd1Lv.onClick.Invoke();

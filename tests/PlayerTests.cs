@@ -13,9 +13,7 @@ public class PlayerTests : GameTest
 
     static GameObject Zombie(float z)
     {
-        GameObject zombie = Scenes.Zombie(new Vector3(0.5f, 0, z));
-        zombie.GetComponent<BoxCollider>().center = Vector3.up;
-        return zombie;
+        return Scenes.Zombie(new Vector3(0.5f, 0, z));
     }
 
     static int HP(GameObject go)
@@ -60,6 +58,7 @@ public class PlayerTests : GameTest
         // A quarter-screen drag turns the camera 90 degrees: forward is now +x. The ready pose walks at 2.
         Drag(Screen.width / 2f, 0);
         EngineHost.Step(0.1f);
+        Assert.False(TPSView.Ins.btnChangePose.transform.GetChild(0).gameObject.activeSelf);
         TPSView.Ins.btnChangePose.button.onClick.Invoke();
         Assert.True(TPSView.Ins.btnChangePose.transform.GetChild(0).gameObject.activeSelf);
         EngineHost.SetKey(KeyCode.W, true);

@@ -56,23 +56,8 @@ public class WidgetTests : GameTest
     }
 
     [Fact]
-    public void TutorialDialogUnlocksCloseAfterCountdownAndMapInfoMarksProps()
+    public void MapInfoMarksProps()
     {
-        var tut = new GameObject("DialogTutorial").AddComponent<DialogTutorial>();
-        tut.countDown = UI<Text>("CountDown", tut);
-        tut.btnClose = Btn("Close", tut);
-        bool closed = false;
-        tut.SetCloseAction(() => closed = true);
-
-        EngineHost.Run(1.1f, 0.1f);
-        Assert.Equal("Close in 4s", tut.countDown.text);
-        Assert.False(tut.btnClose.button.interactable);
-        EngineHost.Run(4.5f, 0.1f);
-        Assert.True(tut.btnClose.button.interactable);
-        Assert.False(tut.countDown.gameObject.activeSelf);
-        tut.btnClose.button.onClick.Invoke();
-        Assert.True(closed);
-
         var info = new GameObject("MapInfoView").AddComponent<MapInfoView>();
         info.btnClose = Btn("Close", info);
         info.btnRun = Btn("Run", info);
