@@ -214,9 +214,8 @@ public class ACValue
     /// <typeparam name="T">The 1st type parameter.</typeparam>
     public T GetUnsecureValue<T>() 
     {
-        // The cache is refreshed only after a Set. Callers must use the same T each time, because
-        // the cached object is cast straight to T.
-        if (valueChanged)
+        // The cache is refreshed after a Set, and when another T is asked than the one cached.
+        if (valueChanged || !(cachedValue is T))
         {
             cachedValue = GetIntermediateObject<T>(TEA.Decrypt(encryptedValue));
             valueChanged = false;

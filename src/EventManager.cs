@@ -35,9 +35,8 @@ public class EventManager
 
         if (storeInPool)
         {
-            // Dictionary.Add throws ArgumentException if the same name is pooled again before a
-            // listener consumes it.
-            eventPool.Add(eventName, data);
+            // Pooling the same name again before a listener consumes it keeps the latest value.
+            eventPool[eventName] = data;
         }
     }
 
@@ -64,9 +63,10 @@ public class EventManager
         if (eventPool.ContainsKey(eventType))
         {
             // The pooled value is delivered one frame later, then removed from the pool.
+            var pooledData = eventPool[eventType];
             Invoker.invokeLaterFrame(() =>
             {
-                listener(eventPool[eventType]);
+                listener(pooledData);
                 eventPool.Remove(eventType);
             });
         }

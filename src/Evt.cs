@@ -24,6 +24,7 @@ public class Evt
 
     Dictionary<string, List<HandlerInfo>> dicAutoEventHandlers = new Dictionary<string, List<HandlerInfo>>();
     Dictionary<string, object> dicCachedEvent = new Dictionary<string, object>();
+    HashSet<string> setCacheClearAdded = new HashSet<string>();
 
     Dictionary<string, List<Action<object>>> dicOnceAction = new Dictionary<string, List<Action<object>>>();
 
@@ -40,8 +41,8 @@ public class Evt
     }
 
     /// <summary>
-    /// Keeps only the latest parameter per name for later AutoRegister calls. Each call adds
-    /// another destroy callback, so destroying any sender that cached under this name clears the
+    /// Keeps only the latest parameter per name for later AutoRegister calls. Each sender adds one
+    /// destroy callback per name, so destroying any sender that cached under this name clears the
     /// entry.
     /// </summary>
     public void FireCached(string evtName, object parameter, GameObject sender)
@@ -62,10 +63,15 @@ public class Evt
             cacheClear = sender.AddComponent<DestroyCB>();
         }
 
-        cacheClear.AddOnDestroyCB(delegate() 
+        string clearKey = sender.GetInstanceID() + ":" + evtName;
+        if (setCacheClearAdded.Add(clearKey))
         {
-            dicCachedEvent.Remove(evtName);
-        });
+            cacheClear.AddOnDestroyCB(delegate() 
+            {
+                dicCachedEvent.Remove(evtName);
+                setCacheClearAdded.Remove(clearKey);
+            });
+        }
 
         Fire(evtName, parameter);
     }
@@ -89,12 +95,12 @@ public class Evt
         List<Action<object>> onceToRun = null;
         if (dicOnceAction.TryGetValue(evtName, out onceToRun))
         {
+            // removed before running, so an action may register once-actions for the next fire
+            dicOnceAction.Remove(evtName);
             foreach (var item in onceToRun)
             {
                 item(parameter);
             }
-            // done remove, not use dont delete via foreach
-            dicOnceAction.Remove(evtName);
         }
 
     }

@@ -149,6 +149,13 @@ public class Req {
 		if ( !dicUniqueReqHandler.TryGetValue( gameObj, out allHandlerInfos ) ) {
 			allHandlerInfos = new List<HandlerInfo>();
 			dicUniqueReqHandler.Add( gameObj, allHandlerInfos );
+			DestroyCB destroyCB = gameObj.GetComponent<DestroyCB>();
+			if (destroyCB == null) {
+				destroyCB = gameObj.AddComponent<DestroyCB> ();
+			}
+			destroyCB.AddOnDestroyCB (delegate {
+				dicUniqueReqHandler.Remove( gameObj );
+			});
 		}
 		// A duplicate command on the same object is logged and ignored, and the first handler
 		// stays.

@@ -34,7 +34,9 @@ public class ResMan : AutoGenManagers<ResMan> {
 		foreach ( KeyValuePair<string, ResObj> file in dicResMapping ) {
 			if ( resGroupNames.Contains( file.Value.belongToGroupName ) ) {
 				allPathHaveToRemove.Add( file.Key );
-				allResNameToFire.Add (file.Value.obj.name);
+				if ( file.Value.obj != null ) {
+					allResNameToFire.Add (file.Value.obj.name);
+				}
 			}
 		}
 		// The event fires before the entries are dropped. UnloadUnusedAssets then frees assets

@@ -260,7 +260,7 @@ public class SavePropUtil {
     public long GetLastTime(PropertyContainer prop) {
         ACValue2 time = prop.Get<ACValue2>(SaveProp.ACLong_LastTime.ToString());
         if (time == null) {
-            time = ACValue2.Create(0);
+            time = ACValue2.Create(0L);
             prop.Set(SaveProp.ACLong_LastTime.ToString(), time);
         }
         return time.Get<long>();

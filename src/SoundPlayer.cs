@@ -107,8 +107,7 @@ public class SoundPlayer : Crl<SoundPlayer> {
 		}
 		audioSource.clip = clip;
 		audioSource.loop = loop;
-		// Mute is applied on each play. IsMuteSound updates only the shared source, so pooled
-		// sources pick up the flag on their next play.
+		// Mute is applied on each play, and by IsMuteSound to every source.
 		audioSource.mute = this.isMuteSound;
 		audioSource.Play ();
 		if ( slot != string.Empty ) {
@@ -155,6 +154,9 @@ public class SoundPlayer : Crl<SoundPlayer> {
 		bool isMute = (bool)obj;
 		this.sound.mute = isMute;
 		this.isMuteSound = isMute;
+		foreach ( AudioSource audioSource in GetAllAudioSource () ) {
+			audioSource.mute = isMute;
+		}
 	}
 	public void PlayAmbient() {
 		TransitionMusic(0.5f, () =>{

@@ -34,22 +34,21 @@ public class TransformDetector : MonoBehaviour
             if (Physics.Raycast(transform.position, transform.forward, out rayCastHit,
                 detectLen, detectLayer))
             {
-                // The new hit is reported on every tick while it stays in front, not just when it
-                // first appears.
-                FireEvtForThatGameObj(rayCastHit.collider.transform, rayCastHit);
-                Evt.Ins.Fire(ZMCConst.GameEvent.OnDetectedTransform.ToString(), rayCastHit);
-                
                 if (lastColliderHit != null)
                 {
                     // When the hit moves straight to another object, the lost one gets a null
-                    // notice after the new one has been reported, so the global event ends on null
-                    // while something is still hit.
+                    // notice before the new one is reported, so the global event ends on the new hit.
                     if (!Utils.CheckForSameGO(rayCastHit.collider.transform, lastColliderHit.transform))
                     {
                         FireEvtForThatGameObj(lastColliderHit.transform, null);
                         Evt.Ins.Fire(ZMCConst.GameEvent.OnDetectedTransform.ToString(), null);
                     }
                 }
+
+                // The new hit is reported on every tick while it stays in front, not just when it
+                // first appears.
+                FireEvtForThatGameObj(rayCastHit.collider.transform, rayCastHit);
+                Evt.Ins.Fire(ZMCConst.GameEvent.OnDetectedTransform.ToString(), rayCastHit);
 
                 lastColliderHit = rayCastHit.collider;
             } 

@@ -58,6 +58,14 @@ public class BusTests : GameTest
         EventManager.fire("Bus_Pool", "gone");
         Assert.Equal(new object[] { "pooled", "live" }, heard);
 
+        EventManager.fire("Bus_Pool", "first", true);
+        EventManager.fire("Bus_Pool", "second", true);
+        EventManager.registerIfNotRegister("Bus_Pool", o => heard.Add("a:" + o));
+        EventManager.registerIfNotRegister("Bus_Pool", o => heard.Add("b:" + o));
+        EngineHost.Step(0.1f);
+        EngineHost.Step(0.1f);
+        Assert.Equal(new object[] { "a:second", "b:second" }, heard.GetRange(2, 2));
+
         EventManager.RegisterResponse("Bus_Ask", d => (int)d * 2);
         EventManager.RegisterResponse("Bus_Ask", d => 0);
         Assert.Equal(10, EventManager.Request<int>("Bus_Ask", 5));
@@ -89,6 +97,7 @@ public class BusTests : GameTest
         Object.Destroy(target);
         EngineHost.Step(0.1f);
         Assert.Null(Req.Ins.Get("Bus_Global", 3));
+        Assert.Equal(-1, Req.Ins.Get<int>(target, "Bus_HP", null, -1));
         Req.Ins.Notify(target, "Bus_Ping", "after");
         Assert.Single(notified);
         Req.Ins.RegisterHandle("Bus_Global", d => "again", null);

@@ -66,6 +66,8 @@ public class MetaTests : GameTest
         Assert.Equal("c", pool[0].clip.name);
         Assert.Equal("engine2", pool[1].clip.name);
         Assert.True(pool[0].mute);
+        Evt.Ins.Fire(GameEvent.IsMuteSound.ToString(), false);
+        Assert.False(pool[1].mute);
         Evt.Ins.Fire(GameEvent.OnLoadingScene.ToString(), null);
         Assert.False(pool[1].isPlaying);
         Assert.True(pool[0].isPlaying);

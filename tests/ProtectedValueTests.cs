@@ -1,8 +1,9 @@
 using Newtonsoft.Json;
+using UnityEngine;
 using Xunit;
 
 // J23: protected values keep only their TEA-encrypted text and do arithmetic as documented.
-public class ProtectedValueTests
+public class ProtectedValueTests : GameTest
 {
     [Fact]
     public void ACValue2RoundTripsEncryptedAndOperatesInPlace()
@@ -53,6 +54,17 @@ public class ProtectedValueTests
         Assert.Equal("hp2", (text + b).GetSecureValue<string>());
         Assert.Null(text - b);
         Assert.Throws<System.DivideByZeroException>(() => a / ACValue.Create<int>(0));
+    }
+
+    [Fact]
+    public void ACValueReadsAnotherTypeWithinTheCachedSecond()
+    {
+        EngineHost.Step(0.1f);
+        ACValue a = ACValue.Create<int>(7);
+        ACValue one = ACValue.Create<int>(1);
+        Assert.Equal(8, (a + one).GetSecureValue<int>());
+        Assert.Equal(8, (a + one).GetSecureValue<int>());
+        Assert.Equal(7.5f, (a + ACValue.Create<float>(0.5f)).GetSecureValue<float>());
     }
 
     [Fact]

@@ -45,7 +45,7 @@ public class ResourceTests : GameTest
         Evt.Ins.AutoRegister(ZMCConst.GameEvent.OnAssetStartToUnLoad.ToString(), o => fired = o, new GameObject("l"));
         ResMan.Ins.UnLoad("map2");
         Assert.Empty((List<string>)fired);
-        ResMan.Ins.UnLoad("map1", "map2");
+        ResMan.Ins.UnLoad("map1", "map2", "other");
         Assert.Equal(new[] { "Zombie" }, (List<string>)fired);
     }
 

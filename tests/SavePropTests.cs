@@ -31,6 +31,7 @@ public class SavePropTests : GameTest
         Assert.Equal(BodyPart.None, util.GetLostLimp(bs));
         Assert.False(util.IsLootOpened(bs));
         Assert.Equal(0L, util.GetLastTime(bs));
+        Assert.Equal(5L, (bs.Get<ACValue2>(SaveProp.ACLong_LastTime.ToString()) + 5L).Get<long>());
         Assert.Same(util.GetVehicleSlot(bs), util.GetVehicleSlot(bs));
         util.GetListCfg(bs).Add(new ConfigProperty());
         Assert.Single(util.GetListCfg(bs));
