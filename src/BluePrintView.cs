@@ -325,6 +325,7 @@ public class BluePrintView : Crl<BluePrintView>
                 bpStored.RemoveAll(item => listBPToRemove.Contains(item));
 
                 PlayerSave.Ins.ScheduleSave();
+                this.OnTouchBluePrint(curSelectedBPID);
             }
             else
             {

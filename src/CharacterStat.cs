@@ -194,7 +194,9 @@ public class CharacterStat : MonoBehaviour
             cachedMoveSpeed = moveSpeed;
 
             // The main weapon slot takes precedence over the sub slot. When both are empty, damage
-            // and attack speed keep whatever values they held before.
+            // and attack speed are 0.
+            cachedDmg = 0;
+            cachedAtkSpd = 0;
             if (!weaponSlot.IsEmpty())
             {
                 WeaponCfg weaponCfg = GameUtil.Ins.GetCfg<WeaponCfg>(weaponSlot.ContentSave);
@@ -205,8 +207,7 @@ public class CharacterStat : MonoBehaviour
             else if (!subSlot.IsEmpty())
             {
                 WeaponCfg weaponCfg = GameUtil.Ins.GetCfg<WeaponCfg>(subSlot.ContentSave);
-                // A sub-slot item without a WeaponCfg leaves the earlier damage and attack speed
-                // unchanged.
+                // A sub-slot item without a WeaponCfg gives no damage or attack speed.
                 if (weaponCfg != null)
                 {
                     cachedDmg = weaponCfg.dmg;

@@ -77,15 +77,15 @@ public class CommonTurretAvatar : TurretAvatar
         yawPart.rotation = Quaternion.Euler(newYawEulerAnge);
 
 
-        // With one target set, only target1 is used and screw1 turns only while target1 sits below
-        // it; target1 must not be null here.
+        // Each screw turns only while its target sits below it; with one target set, only target1
+        // is used, and target1 must not be null here.
         if (target1 != null && target2 != null)
         {
-            if (target2.position.y < screw2.position.y)
+            if (target1.position.y < screw1.position.y)
             {
                 screw1.LookAt(target1);
             }
-            else
+            if (target2.position.y < screw2.position.y)
             {
                 screw2.LookAt(target2);
             }

@@ -477,9 +477,9 @@ public class GlobalController : MonoBehaviour {
                             int unAdded = InventoryCrl.Ins.AddToInventory(GameUtil.Ins.CreateEmptyBS(drop.objID), drop.amount);
                             ResourcePack pack = new ResourcePack(drop.objID, drop.amount - unAdded);
                             listDropAcquired.Add(pack);
-                            TPSView.Ins.ShowHarvestResource (listDropAcquired, true);
                             Evt.Ins.Fire (GameEvent.OnPlayerHarvest.ToString (), drop);
                         }
+                        TPSView.Ins.ShowHarvestResource (listDropAcquired, true);
 
                         Req.Ins.Notify(masterTF.gameObject, GameEvent.EnableInteraction.ToString(), false);
                         ExpPoint expPoint = GameUtil.Ins.GetCfg<ExpPoint>(bs.objID);
@@ -512,7 +512,7 @@ public class GlobalController : MonoBehaviour {
         if (equippedDura <= 0) {
             slotEquipped.SetEmpty ();
             Evt.Ins.Fire (GameEvent.OnItemOutOfDuration.ToString (), new object[] {
-                slotEquipped.ContentSave,
+                itemBS,
                 InventoryCrl.Ins.GetMainWeaponSlot (),
                 InventoryCrl.Ins.GetSubSlot ()
             });

@@ -142,7 +142,7 @@ public class InventoryCrl : MonoBehaviour
             loopCount++;
             if (loopCount > 100)
             {
-                return 0;
+                return remainAmount;
             }
             // For non-stackable items this never finds a slot, so each unit goes into its own
             // empty slot with an amount of 1.
@@ -417,8 +417,13 @@ public class InventoryCrl : MonoBehaviour
         {
             if (s.ContentSave != null)
             {
-                // This calls AddToInventory, which overwrites listSlotEffected.
-                AddToInventory(s.ContentSave, s.GetAmount());
+                // This calls AddToInventory, which overwrites listSlotEffected. What does not fit
+                // waits in the inbox.
+                int rest = AddToInventory(s.ContentSave, s.GetAmount());
+                if (rest > 0)
+                {
+                    PlayerSave.Ins.SendToInbox(new List<ResourcePack> { new ResourcePack(s.ContentSave.objID, rest) });
+                }
             }
         }
         return toMoveOutSlot;

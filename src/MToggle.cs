@@ -34,7 +34,7 @@ public class MToggle : MonoBehaviour {
     /// </summary>
     void ToggleSliderUI (Slider slider, bool isOn) {
         if (slider == null) {
-            StartCoroutine (Utils.WaitForEndOfFrame (delegate () { ToggleSliderUI (slider, isOn); }));
+            StartCoroutine (Utils.WaitForEndOfFrame (delegate () { ToggleSliderUI (this.slider, isOn); }));
             return;
         }
         if (isOn) {

@@ -147,6 +147,10 @@ public class MainPlayerCrl : MonoBehaviour
     }
     void OnMainPlayerReceiveNav(object obj)
     {
+        if (isDead)
+        {
+            return;
+        }
         navVec = (Vector2)obj;
         PrepareToMove();
     }

@@ -176,9 +176,11 @@ public class TPSView : MonoBehaviour
 			SetSpriteForMainButton (btnMainWeapon.transform, AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(slot.ContentSave.objID));
 
 			DurationCfg durationCfg = Config.Get<DurationCfg> (slot.ContentSave.objID);
-			// Items with no DurationCfg keep whatever ring state the button last had.
+			// Items with no DurationCfg show no ring.
 			if (durationCfg != null) {
 				SetDurationForCircle (btnMainWeapon.transform, curDuration / durationCfg.maxDuration);
+			} else {
+				SetDurationForCircle (btnMainWeapon.transform, -1);
 			}
 		}
 
@@ -198,6 +200,8 @@ public class TPSView : MonoBehaviour
 			DurationCfg durationCfg = Config.Get<DurationCfg>(slot.ContentSave.objID);
 			if (durationCfg != null) {
 				SetDurationForCircle (btnAtk.transform, curDuration / durationCfg.maxDuration);
+			} else {
+				SetDurationForCircle (btnAtk.transform, -1);
 			}
 		}
 	}
@@ -740,8 +744,8 @@ public class TPSView : MonoBehaviour
 			item.Value.gameObject.SetActive (false);
 		}
 
-		// Only Chop and Mine look up a tool, so toolSlot keeps its previous value for every other
-		// interaction type until None clears it.
+		// Only Chop and Mine look up a tool; every other interaction type shows no tool.
+		toolSlot = null;
 		if (interactType == ZMCConst.InteractionType.Chop || interactType == ZMCConst.InteractionType.Mine) {
 			ZMCConst.ToolType toolType = ZMCConst.ToolType.Chopping;
 			if (interactType == ZMCConst.InteractionType.Mine) {
@@ -830,11 +834,10 @@ public class TPSView : MonoBehaviour
 		RectTransform rectTF = resourceGroup.GetComponent<RectTransform>();
 		Vector2 prePos = rectTF.anchoredPosition;
 		CanvasGroup cg = resourceGroup.GetComponent<CanvasGroup>();
-		// The group rises by 110 units over 1 s and is destroyed at the end. Alpha is 110 minus
-		// the offset, so it stays at 1 or more until the last 1/110 of the rise.
+		// The group rises by 110 units over 1 s, fading from 1 to 0, and is destroyed at the end.
 		LeanTween.value (0f, 110f, 1f).setEaseOutExpo().setOnUpdate ((float newVal) => {
 			rectTF.anchoredPosition = prePos + new Vector2(0, newVal);
-			cg.alpha = 110 - newVal;
+			cg.alpha = 1 - newVal / 110;
 
 		}).setOnComplete(()=>{
 			Destroy(resourceGroup.gameObject);

@@ -69,8 +69,8 @@ public class TurretAI : LandObjCrl, ICollideEventListener
         Evt.Ins.Fire(ZMCConst.GameEvent.OnBulletHitObj.ToString(),
             new BulletHitObjInfo(cfg.dmg, transform, rayCastHit, shootRay));
         
-        // Keeps firing at this same target every atkRate seconds; the loop only stops through the
-        // HP check above.
+        // Keeps firing at this same target every atkRate seconds; the loop stops through the HP
+        // check above, or when the target leaves.
         StartCoroutine(Utils.WaitFor(cfg.atkRate, () =>
         {
             Fire(target);
@@ -163,6 +163,8 @@ public class TurretAI : LandObjCrl, ICollideEventListener
 
         if (currentTarget == gMasterTF)
         {
+            // stop firing at the one that left
+            StopAllCoroutines();
             currentTarget = FindNewTarget();
             if (currentTarget != null)
             {

@@ -81,6 +81,8 @@ public class BluePrintTests : GameTest
         Assert.Equal(50, PlayerSave.Ins.GetCoin());
         Assert.DoesNotContain(ObjID.WoodWall, PlayerSave.Ins.GetListBluePrints());
         Assert.Contains(ObjID.StoneHatchet, PlayerSave.Ins.GetListBluePrints());
+        Assert.False(view.btnBuild.gameObject.activeSelf);
+        Assert.True(view.btnLearn.gameObject.activeSelf);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -81,6 +82,18 @@ public class InventoryTests : GameTest
         Assert.DoesNotContain(extra, Inv.GetAllSlots());
         Assert.Equal(ObjID.Backpack, bag[2].ContentSave.objID);
         Assert.Equal(new[] { 20, 20 }, Amounts(bag).Take(2));
+
+        // Taken off a full inventory: what the remaining slots can't hold waits in the inbox.
+        EngineHost.Step(0.02f);
+        Drag(bag[2], backpackSlot);
+        EngineHost.Step(0.02f);
+        Add(ObjID.Stone, 20 * 8);
+        Inv.Minus(bag[2], new ResourcePack(ObjID.Stone, 20));
+        Drag(backpackSlot, bag[2]);
+        EngineHost.Step(0.02f);
+        string save = System.IO.File.ReadAllText(System.IO.Path.Combine(dataPath, "playerdata.json"));
+        var inbox = JsonConvert.DeserializeObject<PlayerDataVersion1>(save, GlobalController.jsonSettings).listInboxItems;
+        Assert.Equal(20 * 6, inbox.Where(i => i.objID == ObjID.Stone).Sum(i => i.amount.Get<int>()));
     }
 
     [Fact]
@@ -142,5 +155,8 @@ public class InventoryTests : GameTest
         Assert.Equal("Armor : 3\nDamage : 15\nAttack speed : 1\nMove speed : 1", stats.text);
         Drag(bag[3], Inv.GetMainWeaponSlot());
         Assert.Equal("Armor : 3\nDamage : 25\nAttack speed : 0.5\nMove speed : 1", stats.text);
+        Drag(Inv.GetMainWeaponSlot(), bag[3]);
+        Drag(Inv.GetSubSlot(), bag[2]);
+        Assert.Equal("Armor : 3\nDamage : 0\nAttack speed : 0\nMove speed : 1", stats.text);
     }
 }

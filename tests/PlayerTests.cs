@@ -76,7 +76,10 @@ public class PlayerTests : GameTest
         Assert.Equal(95, HP(zombie));
 
         Req.Ins.Notify(Player.gameObject, GameEvent.OnMainPlayerDie.ToString(), (Action)null);
+        var moves = new List<object>();
+        Evt.Ins.AutoRegister(GameEvent.AvatarStartPerformMove.ToString(), moves.Add, new GameObject("Listener"));
         TPSView.Ins.joyStick.Move(Vector2.up);
+        Assert.Empty(moves);
         HoldAtk(0.3f);
         EngineHost.Run(1f);
         Assert.Equal(Vector3.zero, Player.position);

@@ -39,6 +39,14 @@ public class WidgetTests : GameTest
         Assert.True(toggle.IsOn());
         Assert.Equal(new[] { true }, heard);
 
+        var late = new GameObject("Late").AddComponent<MToggle>();
+        late.btnInteract = UI<Button>("Btn", late);
+        late.Init(true);
+        EngineHost.Step(0.02f);
+        late.slider = UI<Slider>("Slider", late);
+        EngineHost.Run(0.2f);
+        Assert.Equal(1f, late.slider.value, 3);
+
         var circle = new GameObject("Circle").AddComponent<MProgressCircle>();
         circle.circleImg = UI<Image>("Img", circle);
         circle.bigDot = UI<RectTransform>("Big", circle);
@@ -151,9 +159,9 @@ public class WidgetTests : GameTest
         Assert.Equal(Color.red, p0.amount.color);
         Assert.Equal(Color.white, p1.amount.color);
         Assert.Equal("SmallSize/StoneSpear", p1.icon.sprite.name);
-        // Red is never cleared on a reused row.
+        // A reused row turns back from red.
         p0.SetAmount(9);
-        Assert.Equal(Color.red, p0.amount.color);
+        Assert.Equal(Color.white, p0.amount.color);
     }
 
     [Fact]
