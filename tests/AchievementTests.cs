@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using ZMCConst;
 
-// J12: achievements and missions, from the HUD's achievement button through AchievementView.
+// Achievements and missions, from the HUD's achievement button through AchievementView.
 public class AchievementTests : GameTest
 {
     /// <summary>The newest live row of a tab's list (child 0 is the template).</summary>

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 using ZMCConst;
 
-// J10 blueprints and J11 build mode, from the HUD's blueprint button.
+// Blueprints and build mode, from the HUD's blueprint button.
 public class BluePrintTests : GameTest
 {
     static BluePrintView OpenBluePrints()

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using ZMCConst;
 
-// J1: the game boots from the Bootstrap scene as the example starts it.
+// The game boots from the Bootstrap scene as the example starts it.
 public class BootTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J22: the event and request buses.
+// The event and request buses.
 public class BusTests : GameTest
 {
     [Fact]

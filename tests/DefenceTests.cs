@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using ZMCConst;
 
-// J17 turret defence, J18 zombie parts, J19 minimap.
+// Turret defence, zombie parts, minimap.
 public class DefenceTests : GameTest
 {
     static int HP(GameObject zombie)
@@ -17,7 +17,7 @@ public class DefenceTests : GameTest
         return System.Array.ConvertAll(avatar.listBarrels, b => b.childCount);
     }
 
-    // J17: zombies enter a turret's trigger
+    // Zombies enter a turret's trigger
     [Fact]
     public void TurretFiresByTurnOfBarrelAtTheNearestLivingZombieAndReplacesADeadOrLeavingOne()
     {
@@ -55,7 +55,7 @@ public class DefenceTests : GameTest
         Assert.Equal(nearHP, HP(near));
     }
 
-    // J17: the example's turret prefab (single gun)
+    // The example's turret prefab (single gun)
     [Fact]
     public void BasicTurretTurnsFlatTowardItsTargetKicksTheGunBackAndFlashes()
     {
@@ -71,7 +71,7 @@ public class DefenceTests : GameTest
         Assert.True(avatar.gunFireFx.audioSource.isPlaying);
     }
 
-    // J18: a boomer driven through the notifications its parts register
+    // A boomer driven through the notifications its parts register
     [Fact]
     public void BoomerFacesItsTargetHoldsStillWhileAttackingAndExplodesAtAttackEndOrAtZeroHP()
     {
@@ -125,7 +125,7 @@ public class DefenceTests : GameTest
         Assert.False(shot.transform.Find("Avatar/UpperPart").gameObject.activeSelf);
     }
 
-    // J19: icons drawn on request
+    // Icons drawn on request
     [Fact]
     public void MinimapPlacesIconsAroundThePlayerCullsThoseOutsideGraysAndRemovesThem()
     {

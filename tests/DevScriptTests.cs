@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J30: the developers' test scripts run their Start/Update and log or act as written.
+// The developers' test scripts run their Start/Update and log or act as written.
 public class DevScriptTests : GameTest
 {
     readonly List<string> log = new List<string>();

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using ZMCConst;
 
-// J13: the HUD (TPSView) as the PlayerHome scene wires it.
+// The HUD (TPSView) as the PlayerHome scene wires it.
 public class HudTests : GameTest
 {
     [Fact]

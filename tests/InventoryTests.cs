@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 using ZMCConst;
 
-// J3 inventory, J4 use an item, J16 equipment stats: from the HUD, the inventory screen and its drags.
+// Inventory, using an item, equipment stats: from the HUD, the inventory screen and its drags.
 public class InventoryTests : GameTest
 {
     static InventoryCrl Inv => InventoryCrl.Ins;

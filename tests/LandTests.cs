@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZMCConst;
 
-// J5..J9: what the player does with the land objects, each started from Input_Interact.
+// What the player does with the land objects, each started from Input_Interact.
 public class LandTests : GameTest
 {
     static SurvialStatSave Stat { get { return PlayerSave.Ins.GetMainPlayerSurvialStat(); } }

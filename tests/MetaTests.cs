@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using ZMCConst;
 
-// J20 sound, J26 cheat panel, J27 in-app purchase with the store, J28 push test screen.
+// Sound, cheat panel, in-app purchase with the store, push test screen.
 public class MetaTests : GameTest
 {
     public override void Dispose()

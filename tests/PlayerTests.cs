@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 using ZMCConst;
 
-// J14 player control and J15 camera, in the PlayerHome scene: the camera stands 4 m behind the
+// Player control and camera, in the PlayerHome scene: the camera stands 4 m behind the
 // player at 1.5 m, looking along +z; zombies stand 0.5 m to the right, in its ray.
 public class PlayerTests : GameTest
 {

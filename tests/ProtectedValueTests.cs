@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-// J23: protected values keep only their TEA-encrypted text and do arithmetic as documented.
+// Protected values keep only their TEA-encrypted text and do arithmetic as documented.
 public class ProtectedValueTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J25: resource loading through ResLoader and ResMan.
+// Resource loading through ResLoader and ResMan.
 public class ResourceTests : GameTest
 {
     [Fact]

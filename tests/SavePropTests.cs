@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using ZMCConst;
 
-// J24: save properties get their defaults on first read and keep what is written, through JSON too.
+// Save properties get their defaults on first read and keep what is written, through JSON too.
 public class SavePropTests : GameTest
 {
     public SavePropTests()

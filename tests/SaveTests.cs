@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using ZMCConst;
 
-// J2 keep progress: what is saved comes back after a restart; nothing is written while saving is off.
+// Keep progress: what is saved comes back after a restart; nothing is written while saving is off.
 public class SaveTests : GameTest
 {
     static void Restart()

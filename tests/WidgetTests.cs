@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// J29: the UI widgets, set up as their scene or prefab holds them.
+// The UI widgets, set up as their scene or prefab holds them.
 public class WidgetTests : GameTest
 {
     static T UI<T>(string name, Component parent = null) where T : Component

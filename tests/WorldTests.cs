@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using ZMCConst;
 
-// J21: world timers and travel, run by GlobalController.
+// World timers and travel, run by GlobalController.
 public class WorldTests : GameTest
 {
     static long Now { get { return GameUtil.Ins.GetCachedNetTime(); } }
