@@ -233,10 +233,10 @@ public class AchievementView : MonoBehaviour
             // Shows e.g. "3/10": current count in teal, target in grey.
             txtProgress.text = $"<color=#21C0BEFF>{mS.count.Get<int>()}</color><color=#767676FF>/{m.target}</color>";
             MButton btnClaim = Utils.FindDeepChild(go.transform, "btnClaim").GetComponent<MButton>();
-            Transform comListTF = Utils.FindDeepChild(go.transform, "Complete");
+            Transform completeTF = Utils.FindDeepChild(go.transform, "Complete");
             // A claimed mission shows the Complete mark and hides the claim button entirely.
             bool claimed = mS.IsClaim();
-            comListTF.gameObject.SetActive(claimed);
+            completeTF.gameObject.SetActive(claimed);
             btnClaim.gameObject.SetActive(!claimed);
             Slider sldr = Utils.FindDeepChild(go.transform, "Slider").GetComponent<Slider>();
             sldr.value = AchievementCrl.Ins.GetCompleteRatio(m.missionID);

@@ -340,14 +340,14 @@ public class BluePrintView : Crl<BluePrintView>
 
     private void OnTouchLearn(ZMCConst.ObjID bpID)
     {
-        var bluePrintObjected = PlayerSave.Ins.GetListBluePrints();
-        var detail = Config.Get<BluePrintCfg>(bpID);
+        var learnedBluePrints = PlayerSave.Ins.GetListBluePrints();
+        var bpCfg = Config.Get<BluePrintCfg>(bpID);
 
         // Already learned blueprints are ignored, so points are never charged twice.
-        if (!bluePrintObjected.Contains(bpID))
+        if (!learnedBluePrints.Contains(bpID))
         {
             int curPoint = PlayerSave.Ins.GetSkillPoint();
-            int spCost = detail.GetSPRequired();
+            int spCost = bpCfg.GetSPRequired();
             // Equal points are enough, e.g. 5 points learns a 5 point blueprint and leaves 0.
             if (curPoint >= spCost)
             {
@@ -358,7 +358,7 @@ public class BluePrintView : Crl<BluePrintView>
                 sp.Set(sp.Get<int>() + spCost);
 
                 PlayerSave.Ins.SetSkillPoint(curPoint);
-                bluePrintObjected.Add(bpID);
+                learnedBluePrints.Add(bpID);
                 btnReset.button.interactable = true;
                 PlayerSave.Ins.ScheduleSave();
                 this.OnTouchBluePrint(bpID);

@@ -23,7 +23,7 @@ public class BuildView : Crl<BuildView>
     /// Rest position of the build panel, recorded the first time it is raised; zero means not yet
     /// recorded.
     /// </summary>
-    Vector2 variationPanelBasePos = Vector2.zero;
+    Vector2 buildPanelBasePos = Vector2.zero;
     void Start()
     {
         inputDrag.AddDragAction((PointerEventData obj) =>
@@ -139,14 +139,14 @@ public class BuildView : Crl<BuildView>
     {
         var rectTF = buildPanel.GetComponent<RectTransform>();
         // Recorded once so repeated raises slide from the same base instead of stacking offsets.
-        if (variationPanelBasePos == Vector2.zero)
+        if (buildPanelBasePos == Vector2.zero)
         {
-            variationPanelBasePos = rectTF.anchoredPosition;
+            buildPanelBasePos = rectTF.anchoredPosition;
         }
         // Raises the panel by its own height over one second, e.g. height 200 ends 200 above base.
         LeanTween.value(0, rectTF.sizeDelta.y, 1).setEaseOutExpo().setOnUpdate((float val) =>
         {
-            rectTF.anchoredPosition = variationPanelBasePos + new Vector2(0, val);
+            rectTF.anchoredPosition = buildPanelBasePos + new Vector2(0, val);
         });
     }
 
@@ -154,7 +154,7 @@ public class BuildView : Crl<BuildView>
     {
         var rectTF = buildPanel.GetComponent<RectTransform>();
         // Snaps back without animation; a raise still tweening can move it again afterwards.
-        rectTF.anchoredPosition = variationPanelBasePos;
+        rectTF.anchoredPosition = buildPanelBasePos;
     }
 
     public void OnPressBuildVar(ZMCConst.ObjID objID, ZMCConst.BuildVarID buildVarID)

@@ -8,7 +8,7 @@ using UnityEngine;
 public class EventManager
 {
     static Dictionary<string, List<System.Action<object>>> listEventListener = new Dictionary<string, List<System.Action<object>>>();
-    static Dictionary<string, System.Func<object, object>> eventListener = new Dictionary<string, System.Func<object, object>>();
+    static Dictionary<string, System.Func<object, object>> eventResponders = new Dictionary<string, System.Func<object, object>>();
     static Dictionary<string, object> eventPool = new Dictionary<string, object>();
 
     /// <summary>
@@ -107,14 +107,14 @@ public class EventManager
     /// <param name="eventName">Event name.</param>
     public static T Request<T>(string eventName, object data=null)
     {
-        if(!eventListener.ContainsKey(eventName))
+        if(!eventResponders.ContainsKey(eventName))
         {
             Debug.LogError("Request " + eventName + " does not have responder");
             return default(T);
         }
 
         // The cast throws InvalidCastException if the responder returns a different type than T.
-        return (T)eventListener[eventName](data);
+        return (T)eventResponders[eventName](data);
     }
 
     /// <summary>
@@ -125,18 +125,18 @@ public class EventManager
     public static void RegisterResponse(string eventName, System.Func<object, object> responsFunc)
     {
         // Only one responder is allowed per name. A second one is logged and the first is kept.
-        if(eventListener.ContainsKey(eventName))
+        if(eventResponders.ContainsKey(eventName))
         {
             Debug.LogError("Request " + eventName + " already have responders");
             return;
         }
 
-        eventListener.Add(eventName, responsFunc);
+        eventResponders.Add(eventName, responsFunc);
     }
 
     public static void RemoveResponse(string eventName)
     {
-        eventListener.Remove(eventName);
+        eventResponders.Remove(eventName);
     }
 
     #endregion

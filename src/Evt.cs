@@ -137,16 +137,16 @@ public class Evt
         clearCB.AddOnDestroyCB(() =>
         {
             // register destroyed, dont fire anymore
-            List<HandlerInfo> lst2 = null;
-            if (dicAutoEventHandlers.TryGetValue(evtName, out lst2))
+            List<HandlerInfo> registeredHandlers = null;
+            if (dicAutoEventHandlers.TryGetValue(evtName, out registeredHandlers))
             {
-                if (lst2.Count > 0)
+                if (registeredHandlers.Count > 0)
                 {
-                    for (int i = lst2.Count - 1; i >= 0; --i)
+                    for (int i = registeredHandlers.Count - 1; i >= 0; --i)
                     {
-                        if (lst2[i].handlerGO == register)
+                        if (registeredHandlers[i].handlerGO == register)
                         {
-                            lst2.RemoveAt(i);
+                            registeredHandlers.RemoveAt(i);
                             break;
                         }
                     }

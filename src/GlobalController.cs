@@ -47,7 +47,7 @@ public class GlobalController : MonoBehaviour {
     {
         listBootStrapLoadedCB.Add(act);
     }
-    void OnSceneLoad(Scene scene, LoadSceneMode arg1)
+    void OnSceneLoad(Scene scene, LoadSceneMode mode)
     {
         Invoker.invokeLaterFrame (()=>  {
             Begin (scene.name);
@@ -285,11 +285,11 @@ public class GlobalController : MonoBehaviour {
                     return;
                 }
                 HPConfig hpCfg = GameUtil.Ins.GetCfg<HPConfig> (bs);
-                float hpPercentage = ((float)(hpCfg.maxHP - hp)) / (float)hpCfg.maxHP;
+                float lostHPRatio = ((float)(hpCfg.maxHP - hp)) / (float)hpCfg.maxHP;
                 DetailInfoCfg detailInfoCfg = GameUtil.Ins.GetCfg<DetailInfoCfg> (bs.objID);
                 List<ResourcePack> listBuildMatsConsume = new List<ResourcePack>();
                 foreach (var buildReq in detailInfoCfg.listBuildMaterials) {				
-                    var amount = (int)(buildReq.amount * hpPercentage);
+                    var amount = (int)(buildReq.amount * lostHPRatio);
                     if (amount == 0) {
                         amount = 1;
                     }
@@ -322,22 +322,22 @@ public class GlobalController : MonoBehaviour {
                         return;
                     }
                     var replaceObjID = SavePropUtil.Ins.GetReplaceObjID (rubbleBS);
-                    DetailInfoCfg dic = GameUtil.Ins.GetCfg<DetailInfoCfg>(replaceObjID);
+                    DetailInfoCfg detailInfoCfg = GameUtil.Ins.GetCfg<DetailInfoCfg>(replaceObjID);
                     float percKeep = UnityEngine.Random.Range(20,Const.MAXPERC_SALVAGE)/100f;
                     var listResourceJammed = new List<ResourcePack>();
-                    foreach (var rp in dic.listBuildMaterials) {
+                    foreach (var rp in detailInfoCfg.listBuildMaterials) {
                         var keepCount = (int)(rp.amount * percKeep);
                         if (keepCount > 0) {
                             listResourceJammed.Add (new ResourcePack (rp.objID, keepCount));
                         }
                     }
                     foreach (var item in listResourceJammed) {
-                        int total = InventoryCrl.Ins.AddToInventory (GameUtil.Ins.CreateEmptyBS (item.objID), item.amount);
-                        item.amount -= total;
+                        int unAdded = InventoryCrl.Ins.AddToInventory (GameUtil.Ins.CreateEmptyBS (item.objID), item.amount);
+                        item.amount -= unAdded;
                     }
                     TPSView.Ins.ShowHarvestResource (listResourceJammed, true);
-                    var bomeHighlight = masterTF.GetComponent<Rubble> ();
-                    bomeHighlight.RenderDestroyFx_ ();
+                    var rubble = masterTF.GetComponent<Rubble> ();
+                    rubble.RenderDestroyFx_ ();
                     Req.Ins.Notify (masterTF.gameObject, GameEvent.EnableInteraction.ToString (), false);
                     LandView.Ins.RemoveGOFromList (masterTF.gameObject);
                     LandCrl.Ins.Delete (rubbleBS);
@@ -359,8 +359,8 @@ public class GlobalController : MonoBehaviour {
     }
     void OnPlayerInteractStorage (Transform interactMasterTF,Vector3 interactPoint) {
         BaseSave storageBS = LandView.Ins.GetBaseSaveOnLand(interactMasterTF.gameObject);
-        var storageBluePrint = GameUtil.Ins.GetCfg<StorageCfg>(storageBS);
-        if (storageBluePrint != null) {
+        var storageCfg = GameUtil.Ins.GetCfg<StorageCfg>(storageBS);
+        if (storageCfg != null) {
             var listStorageSlot = SavePropUtil.Ins.GetListStorageSlot (storageBS);
             StorageCrl.Ins.Init (storageBS, AutoGenManagers<Mapping>.Ins.GetNameOfObjID(storageBS.objID), listStorageSlot);
             Crl<BasicView>.Ins.gameObject.SetActive (true);
@@ -374,8 +374,8 @@ public class GlobalController : MonoBehaviour {
         if(itemRequired!=null && itemRequired.Count > 0) {
             var requirement = itemRequired.ToArray();
             if(!InventoryCrl.Ins.IsSufficient(requirement)){
-                var requiredSave = GameUtil.Ins.GetCfg<DetailInfoCfg> (requirement [0].objID);
-                Crl<Notice>.Ins.ShowNotice (Language.Ins.GetFormat ("Need {0} to open this container", requiredSave.name));
+                var requiredDetail = GameUtil.Ins.GetCfg<DetailInfoCfg> (requirement [0].objID);
+                Crl<Notice>.Ins.ShowNotice (Language.Ins.GetFormat ("Need {0} to open this container", requiredDetail.name));
                 return;
             } else {
                 InventoryCrl.Ins.Minus (requirement);
@@ -418,8 +418,8 @@ public class GlobalController : MonoBehaviour {
     }
     void OnPlayerInteractProduction(Transform interactMasterTF,Vector3 interactPoint) {
         BaseSave bs = LandView.Ins.GetBaseSaveOnLand (interactMasterTF.gameObject);
-        var productionBluePrint = GameUtil.Ins.GetCfg<ProductionCfg> (bs);
-        if (productionBluePrint != null) {
+        var productionCfg = GameUtil.Ins.GetCfg<ProductionCfg> (bs);
+        if (productionCfg != null) {
             Crl<BasicView>.Ins.gameObject.SetActive (true);
             Crl<InventoryView>.Ins.gameObject.SetActive (true);
             Crl<ProductionView>.Ins.Init (bs);

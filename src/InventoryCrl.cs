@@ -97,10 +97,10 @@ public class InventoryCrl : MonoBehaviour
     {
         int maxAmount = -1;
         SlotSave foundInvSlot = null;
-        InventoryInfoCfg res = Config.Get<InventoryInfoCfg>(objID);
+        InventoryInfoCfg config = Config.Get<InventoryInfoCfg>(objID);
         foreach (SlotSave i in listSlotToSearch)
         {
-            if (res.stackable)
+            if (config.stackable)
             {
                 if (!i.IsEmpty())
                 {
@@ -109,7 +109,7 @@ public class InventoryCrl : MonoBehaviour
                         if (i.GetAmount() > maxAmount)
                         {
                             //lay slot max amount, can < stack max
-                            if (i.GetAmount() < res.maxStackCount)
+                            if (i.GetAmount() < config.maxStackCount)
                             {
                                 foundInvSlot = i;
                                 maxAmount = foundInvSlot.GetAmount();
@@ -276,15 +276,15 @@ public class InventoryCrl : MonoBehaviour
     {
         InventoryInfoCfg baseConfig = GameUtil.Ins.GetCfg<InventoryInfoCfg>(item.objID);
         List<SlotSave> listSlot = GetInventorySlots();
-        int numberOfEmptySlot = 0;
+        int emptyCapacity = 0;
         foreach (SlotSave invSlot in listSlot)
         {
             if (invSlot.IsEmpty())
             {
-                numberOfEmptySlot += baseConfig.maxStackCount;
+                emptyCapacity += baseConfig.maxStackCount;
             }
         }
-        if (numberOfEmptySlot >= item.amount.Get<int>())
+        if (emptyCapacity >= item.amount.Get<int>())
         {
             return true;
         }
@@ -322,7 +322,7 @@ public class InventoryCrl : MonoBehaviour
     internal void ClearInventory(List<SlotSave> keepSlots = null)
     {
         List<SlotSave> listInvSlot = InventoryCrl.Ins.GetAllSlots();
-        SlotSave lastKeepBackpackSlot = null;
+        SlotSave clearedBackpackSlot = null;
         SlotSave backpackSlot = GetBackpackSlot();
         foreach (SlotSave invSlot in listInvSlot)
         {
@@ -331,13 +331,13 @@ public class InventoryCrl : MonoBehaviour
                 invSlot.SetEmpty();
                 if (invSlot == backpackSlot)
                 {
-                    lastKeepBackpackSlot = invSlot;
+                    clearedBackpackSlot = invSlot;
                 }
             }
         }
-        if (lastKeepBackpackSlot != null)
+        if (clearedBackpackSlot != null)
         {
-            CheckInventorySize(lastKeepBackpackSlot);
+            CheckInventorySize(clearedBackpackSlot);
         }
     }
 

@@ -106,8 +106,8 @@ public class MainPlayerCrl : MonoBehaviour
     }
     void OnAvatarHoldItem(object obj)
     {
-        object[] oo = obj as object[];
-        Transform senderTF = oo[0] as Transform;
+        object[] data = obj as object[];
+        Transform senderTF = data[0] as Transform;
         // This event reaches every listener, so only act when the sender is this player's own
         // object.
         if (!Utils.CheckForSameGO(transform, senderTF))
@@ -115,14 +115,14 @@ public class MainPlayerCrl : MonoBehaviour
             return;
         }
         //if AvatarTF = CRlrTF, no need to call try set holdItem
-        if (oo[1] == null)
+        if (data[1] == null)
         {
             Req.Ins.Notify(avatarTF.gameObject, GameEvent.AvatarChangeWeapon.ToString(), null);
         }
         else
         {
-            GameObject wp = (oo[1] as GameObject);
-            BaseSave wpItemSave = oo[2] as BaseSave;
+            GameObject wp = (data[1] as GameObject);
+            BaseSave wpItemSave = data[2] as BaseSave;
             WeaponCfg wpCfg = GameUtil.Ins.GetCfg<WeaponCfg>(wpItemSave);
             Req.Ins.Notify(avatarTF.gameObject, GameEvent.AvatarChangeWeapon.ToString(), wp, (int)wpCfg.holdType);
         }

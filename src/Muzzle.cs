@@ -26,8 +26,8 @@ public class Muzzle : MonoBehaviour
     }
     void OnRenderMuzzle(object obj)
     {
-        object[] oo = obj as object[];
-        Transform senderTF = oo[0] as Transform;
+        object[] data = obj as object[];
+        Transform senderTF = data[0] as Transform;
         if (!Utils.CheckForSameGO(transform, senderTF))
         {
             return;

@@ -82,8 +82,8 @@ public class SavePropUtil {
 
     public void SetZombieAIType(PropertyContainer propContainer, ZombieAIType aiType) {
         // None also means "not stored", so an explicitly stored None goes through AddUnique again.
-        ZombieAIType _aiType = propContainer.Get<ZombieAIType>(SaveProp.ZombieAIType.ToString(), ZombieAIType.None);
-        if (_aiType == ZombieAIType.None) {
+        ZombieAIType storedAIType = propContainer.Get<ZombieAIType>(SaveProp.ZombieAIType.ToString(), ZombieAIType.None);
+        if (storedAIType == ZombieAIType.None) {
             propContainer.AddUnique(SaveProp.ZombieAIType.ToString(), aiType);
         } else {
             propContainer.Set(SaveProp.ZombieAIType.ToString(), aiType);
@@ -230,8 +230,8 @@ public class SavePropUtil {
         if (listSlot == null) {
             listSlot = new List<SlotSave>();
             List<BaseSave> bsList = SpawnSettings.Ins.SpawnItem(bs.objID);
-            foreach (BaseSave _bs in bsList) {
-                GameUtil.Ins.AddToListSlot(_bs, 1, listSlot);
+            foreach (BaseSave lootBS in bsList) {
+                GameUtil.Ins.AddToListSlot(lootBS, 1, listSlot);
             }
             bs.AddUnique(SaveProp.ListLootSlot.ToString(), listSlot);
         }

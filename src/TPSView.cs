@@ -447,7 +447,7 @@ public class TPSView : MonoBehaviour
 
 			SurvialStatSave surSave = PlayerSave.Ins.GetMainPlayerSurvialStat();
 
-			bool hl = false;
+			bool isLosingHP = false;
 			if (surSave.GetHunger() <= 0) 
 			{
 				// A new ping-pong alpha tween starts only if none is running, so checking every
@@ -463,7 +463,7 @@ public class TPSView : MonoBehaviour
 				}
 
 				iconHungerWarning.gameObject.SetActive(true);
-				hl = true;
+				isLosingHP = true;
 			} 
 			else 
 			{
@@ -481,7 +481,7 @@ public class TPSView : MonoBehaviour
 					});
 				}
 
-				hl = true;
+				isLosingHP = true;
 			} 
 			else {
 				iconThirstWarning.gameObject.SetActive(false);
@@ -489,7 +489,7 @@ public class TPSView : MonoBehaviour
 
 			// One notice covers both hunger and thirst, and it repeats every second while either
 			// is at zero.
-			if (hl) {
+			if (isLosingHP) {
 				Crl<Notice>.Ins.ShowNotice("You are losing HP !!. Find something to eat or drink", false);
 			}
 
@@ -765,7 +765,7 @@ public class TPSView : MonoBehaviour
 
 		Transform tfBlank = Utils.FindDeepChild (btnInteract.transform, "IconBG");
 		Transform tfDuration = Utils.FindDeepChild (btnInteract.transform, "Duration");
-		Image tfIcon = Utils.FindDeepChild (btnInteract.transform, "Icon").GetComponent<Image>();
+		Image imgIcon = Utils.FindDeepChild (btnInteract.transform, "Icon").GetComponent<Image>();
 
 		foreach(var item in dicInteractionIcon)
 		{
@@ -775,7 +775,7 @@ public class TPSView : MonoBehaviour
 		if (toolSlot == null)
 		{
 			tfDuration.gameObject.SetActive (false);
-			tfIcon.gameObject.SetActive (false);
+			imgIcon.gameObject.SetActive (false);
 			tfBlank.gameObject.SetActive (true);
 			// This assumes interactType has an entry in dicInteractionIcon; a type missing from
 			// the map set up in Start throws here.
@@ -786,8 +786,8 @@ public class TPSView : MonoBehaviour
 		{
 			tfBlank.gameObject.SetActive (false);
 			tfDuration.gameObject.SetActive (true);
-			tfIcon.gameObject.SetActive (true);
-			tfIcon.sprite = AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom (toolSlot.ContentSave.objID);
+			imgIcon.gameObject.SetActive (true);
+			imgIcon.sprite = AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom (toolSlot.ContentSave.objID);
 
 			float curDuration = SavePropUtil.Ins.GetItemDuration (toolSlot.ContentSave);
 			DurationCfg durationCfg = Config.Get<DurationCfg> (toolSlot.ContentSave.objID);
@@ -816,8 +816,8 @@ public class TPSView : MonoBehaviour
 				Text txt = Utils.FindDeepChild(elementAdd, "Text").GetComponent<Text>();
 				Image icon = Utils.FindDeepChild(elementAdd, "Icon").GetComponent<Image>();
 
-				string spacer = add ? "+" : "-";
-				txt.text = string.Format("{0} {1}", spacer, resPack.amount);
+				string sign = add ? "+" : "-";
+				txt.text = string.Format("{0} {1}", sign, resPack.amount);
 				icon.sprite = AutoGenManagers<Mapping>.Ins.GetSmallSizeSpriteFrom(resPack.objID);
 				elementAdd.gameObject.SetActive(true);
 			}

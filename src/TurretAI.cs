@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class TurretAI : LandObjCrl, ICollideEventListener
 {
-    private int zombieLayer;
+    private int zombieLayerMask;
     public TurretAvatar avatar;
     public ColliderTriggerDispatcher triggerDispatcher;
 
@@ -26,7 +26,7 @@ public class TurretAI : LandObjCrl, ICollideEventListener
     private void Start()
     {
         // Converts the layer index into a bit mask for the raycast.
-        zombieLayer = 1 << LayerMask.NameToLayer(ZMCConst.Const.LAYERNAME_ZOMBIE);
+        zombieLayerMask = 1 << LayerMask.NameToLayer(ZMCConst.Const.LAYERNAME_ZOMBIE);
     }
 
     void Fire(object targetTF)
@@ -62,7 +62,7 @@ public class TurretAI : LandObjCrl, ICollideEventListener
         var shootRay = avatar.GetRay(col);
         // The hit is not checked: when the ray hits nothing, the event still carries a default
         // RaycastHit.
-        Physics.Raycast(shootRay, out rayCastHit, Mathf.Infinity, zombieLayer);
+        Physics.Raycast(shootRay, out rayCastHit, Mathf.Infinity, zombieLayerMask);
         
         var save = LandView.Ins.GetBaseSaveOnLand(gameObject);
         var cfg = GameUtil.Ins.GetCfg<DmgCfg>(save);
