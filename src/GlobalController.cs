@@ -285,7 +285,7 @@ public class GlobalController : MonoBehaviour {
                     return;
                 }
                 HPConfig hpCfg = GameUtil.Ins.GetCfg<HPConfig> (bs);
-                float lostHPRatio = ((float)(hpCfg.maxHP - hp)) / (float)hpCfg.maxHP;
+                float lostHPRatio = ((float)(hpCfg.maxHP - hp)) / hpCfg.maxHP;
                 DetailInfoCfg detailInfoCfg = GameUtil.Ins.GetCfg<DetailInfoCfg> (bs.objID);
                 List<ResourcePack> listBuildMatsConsume = new List<ResourcePack>();
                 foreach (var buildReq in detailInfoCfg.listBuildMaterials) {				

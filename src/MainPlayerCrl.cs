@@ -432,7 +432,7 @@ public class MainPlayerCrl : MonoBehaviour
 
         //----
         Req.Ins.Notify(avatarTF.gameObject, GameEvent.AvatarPerformHarvest.ToString(), ActID.Loot,
-              (Action)null,
+              null,
               (Action<ActID>)(actID =>
               {
                   isPerformingSomeAction = false;

@@ -106,7 +106,7 @@ public class TPSView : MonoBehaviour
 		// at max level it measures against that level's own requirement. For example exp 150 with
 		// a requirement of 300 gives 0.5.
 		int nextLevel = System.Math.Min(lv + 1, ExpCfg.Ins.GetMaxLv());
-		expSlider.value = (float)exp/(float)ExpCfg.Ins.GetExpReq(nextLevel);
+		expSlider.value = (float)exp/ExpCfg.Ins.GetExpReq(nextLevel);
 	}
 
 	void UpdateHPInfo()
@@ -116,7 +116,7 @@ public class TPSView : MonoBehaviour
 
 		int hp = surSave.GetHP();
 		hpValue.text = hp + "";
-		hpSlider.value = (float)hp/(float)hpCfg.maxHP;
+		hpSlider.value = (float)hp/hpCfg.maxHP;
 
 		// The thresholds are fractions of max HP: 80 of 100 HP or more is green, 35 to 79 is
 		// orange, and below 35 is red.
