@@ -112,8 +112,7 @@ public class AchievementView : MonoBehaviour
         btn.onClick.Invoke();
         // The reply is expected as object[] {achievementNotify, missionNotify}, the same shape as
         // the OnUpdateNotify payload.
-        object data = Req.Ins.Get(ZMCConst.GameEvent.AskForNotification.ToString());
-        ShowNotify(data);
+        ShowNotify(Req.Ins.Get(ZMCConst.GameEvent.AskForNotification.ToString()));
         LoadContentForMission();
         LoadContentForAchivement();
         LoadContentForGlossary();

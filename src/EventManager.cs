@@ -86,8 +86,7 @@ public class EventManager
         }
 
         // remove listener, list got 1 more listerner with same effect -> need clean
-        var listener = listEventListener[eventType];
-        listener.Remove(actionToRemove);
+        listEventListener[eventType].Remove(actionToRemove);
     }
     #endregion
     #region for debug

@@ -715,8 +715,7 @@ public class GlobalController : MonoBehaviour {
                     if (afterConsumpSubItem != null) {
                         var bs = GameUtil.Ins.CreateEmptyBS (afterConsumpSubItem.subObjID);
 						InventoryCrl.Ins.AddToInventory (bs, afterConsumpSubItem.amount);
-						var listEffectedSlots =  InventoryCrl.Ins.listSlotEffected;
-						foreach (var effectedSlot in listEffectedSlots) {
+						foreach (var effectedSlot in InventoryCrl.Ins.listSlotEffected) {
 							Evt.Ins.Fire (ZMCConst.GameEvent.OnUpdateSlotSave.ToString (), effectedSlot);
 						}
                     }

@@ -609,8 +609,7 @@ public class InventoryCrl : MonoBehaviour
 
     public int GetCountFor(ZMCConst.ObjID objID)
     {
-        List<SlotSave> listToSearch = GetAllSlots();
-        return GetCountFor(listToSearch, objID);
+        return GetCountFor(GetAllSlots(), objID);
     }
 
     public int GetCountFor(List<SlotSave> listToSearch, ZMCConst.ObjID objID)
@@ -748,8 +747,7 @@ public class InventoryCrl : MonoBehaviour
 
     public bool IsEmpty()
     {
-        List<SlotSave> all = GetAllSlots();
-        foreach (SlotSave itemSlot in all)
+        foreach (SlotSave itemSlot in GetAllSlots())
         {
             if (!itemSlot.IsEmpty())
             {
@@ -780,7 +778,7 @@ public class InventoryCrl : MonoBehaviour
 
     public List<SlotSave> GetListEquipmentSlots()
     {
-        List<SlotSave> foundEqSlot = new List<SlotSave>
+        return new List<SlotSave>
         {
             GetHatSlot(),
             GetTopSlot(),
@@ -788,7 +786,6 @@ public class InventoryCrl : MonoBehaviour
             GetShoeSlot(),
             GetBackpackSlot()
         };
-        return foundEqSlot;
     }
 
     public SlotSave GetSubSlot()

@@ -64,8 +64,7 @@ public class PlayerDataVersion1 : PlayerData
     /// Returns a fresh empty object and ignores prevPlayerData, so no values are carried over.
     /// </summary>
     public override PlayerData Upgrade(PlayerData prevPlayerData){
-        PlayerDataVersion1 newVersionData = new PlayerDataVersion1();   
-        return newVersionData;
+        return new PlayerDataVersion1();
     }
 
     /// <summary>
@@ -292,8 +291,7 @@ public class PlayerDataVersion2 : PlayerData
 
     public override PlayerData Upgrade(PlayerData prevPlayerData)
     {
-        PlayerDataVersion2 newVersionData = new PlayerDataVersion2();   
-        return newVersionData;
+        return new PlayerDataVersion2();
     }
 
     public override object GetField(ZMCConst.SaveField saveField){

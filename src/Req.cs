@@ -130,8 +130,7 @@ public class Req {
 			allHandlersOfCMD = new List<HandlerInfo>();
 			allHandlersOfGO.Add(reqCmd, allHandlersOfCMD);
 		}
-		HandlerInfo handlerInfo = new HandlerInfo(reqCmd, handler);
-		allHandlersOfCMD.Add(handlerInfo);
+		allHandlersOfCMD.Add(new HandlerInfo(reqCmd, handler));
 
 		DestroyCB destroyCB = handlerGO.GetComponent<DestroyCB>();
 		if (destroyCB == null) {

@@ -18,8 +18,7 @@ public class ResMan : AutoGenManagers<ResMan> {
 	public Object LoadOrGet( string path, string belongToGroupName = "" ) {
 		ResObj resObj = null;
 		if ( !dicResMapping.TryGetValue( path, out resObj ) ) {
-			Object obj = Resources.Load( path );
-			resObj = new ResObj( obj, belongToGroupName );
+			resObj = new ResObj( Resources.Load( path ), belongToGroupName );
 			dicResMapping.Add( path, resObj );
 		}
 		if ( resObj.obj == null ) {

@@ -229,8 +229,7 @@ public class SavePropUtil {
         List<SlotSave> listSlot = bs.Get<List<SlotSave>>(SaveProp.ListLootSlot.ToString());
         if (listSlot == null) {
             listSlot = new List<SlotSave>();
-            List<BaseSave> bsList = SpawnSettings.Ins.SpawnItem(bs.objID);
-            foreach (BaseSave lootBS in bsList) {
+            foreach (BaseSave lootBS in SpawnSettings.Ins.SpawnItem(bs.objID)) {
                 GameUtil.Ins.AddToListSlot(lootBS, 1, listSlot);
             }
             bs.AddUnique(SaveProp.ListLootSlot.ToString(), listSlot);
@@ -267,8 +266,7 @@ public class SavePropUtil {
     }
 
     public ObjID GetProductionFuelID(BaseSave bs) {
-        ObjID fuelID = bs.Get<ObjID>(SaveProp.Enum_FuelID.ToString(), ObjID.None);
-        return fuelID;
+        return bs.Get<ObjID>(SaveProp.Enum_FuelID.ToString(), ObjID.None);
     }
 
     public void SetProductionFuelID(BaseSave bs, ObjID fuelID) {

@@ -45,8 +45,7 @@ public class SlotSaveConverter : JsonConverter
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
         // The slot is written using the global settings, not the serializer that was passed in.
-        string jsonStr = JsonConvert.SerializeObject(value, GlobalController.baseJsonSettings);
-        writer.WriteRawValue(jsonStr);
+        writer.WriteRawValue(JsonConvert.SerializeObject(value, GlobalController.baseJsonSettings));
 
     }
 

@@ -18,8 +18,7 @@ public class SoundFx : MonoBehaviour {
 		this.isMuted = isMuted;
 	}
 	void OnChangeSoundVolume(object obj){
-		float value = (float)obj;
-		this.audioSource.volume = value;
+		this.audioSource.volume = (float)obj;
 		// Keeps the stored mute state after a volume change.
 		IsMuteSound (this.isMuted);
 	}

@@ -25,8 +25,7 @@ public class SoundGroup : MonoBehaviour
         {
             // refName is split on commas with no trimming, so "a, b" yields " b" and a request for
             // "b" will not match it.
-            var refNames = sound.refName.Split(',');
-            sound.refNames = new List<string>(refNames);
+            sound.refNames = new List<string>(sound.refName.Split(','));
         }
 
         // Takes the first entry marked isDefaultState; stays null when none is marked, and then

@@ -139,8 +139,7 @@ public class SoundPlayer : Crl<SoundPlayer> {
 	}
 
 	AudioSource CreateAudioSource() {
-		AudioSource result = this.gameObject.AddComponent<AudioSource> ();
-		return result;
+		return this.gameObject.AddComponent<AudioSource> ();
 	}
 
 	public void StopSound( AudioClip clip ) {

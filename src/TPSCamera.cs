@@ -60,8 +60,7 @@ public class TPSCamera : MonoBehaviour {
         // The hit result is not checked; on a miss rayHit is default and its collider is null.
         Physics.Raycast (this.transform.position, this.transform.forward, out rayHit, 100, layerMask);
 
-        object [] datList = new object [] { rayHit, new Ray (this.transform.position, this.transform.forward) };
-        return datList;
+        return new object [] { rayHit, new Ray (this.transform.position, this.transform.forward) };
     }
 
     /// <summary>

@@ -501,8 +501,7 @@ public class TPSView : MonoBehaviour
 		UpdateHPInfo();
 		UpdatePlayerName();
 
-		object notify = Req.Ins.Get(ZMCConst.GameEvent.AskForNotification.ToString());
-		ShowNotify(notify);
+		ShowNotify(Req.Ins.Get(ZMCConst.GameEvent.AskForNotification.ToString()));
 
 		StartCoroutine (CheckForShowZombieAtkBase ());
 	}

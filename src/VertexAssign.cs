@@ -44,8 +44,7 @@ public class VertexAssign : MonoBehaviour {
     /// </summary>
     void ParseVerIdxStr (string strToParse, List<int> toList) {
         toList.Clear ();
-        string[] strArr = strToParse.Split (',');
-        foreach (string s in strArr) {
+        foreach (string s in strToParse.Split (',')) {
             toList.Add (int.Parse (s));
         }
     }
