@@ -74,7 +74,7 @@ public class DialogTutorial : MonoBehaviour
             countDown.gameObject.SetActive(true);
 
             routineCountDown = StartCountDown();
-            curCloseSec = 5;
+            curCloseSec = closeSec;
             StartCoroutine(routineCountDown);
 
         }

@@ -553,7 +553,7 @@ public class GlobalController : MonoBehaviour {
 
     void OnTouchConfig(System.Object obj) {
         GlobalEnv.Ins.masterCanvas.gameObject.SetActive (false);
-        SceneManager.LoadScene("ConfigScene");
+        SceneManager.LoadScene(Const.SCENENAME_CONFIG);
     }
 
     private void On1Sec() {
