@@ -50,8 +50,7 @@ public static class Build
         foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             Type ft = f.FieldType;
-            object value = f.GetValue(component);
-            if (value is UnityEngine.Object uo && uo != null) continue;
+            if (f.GetValue(component) is UnityEngine.Object uo && uo != null) continue;
             if (ft == typeof(GameObject))
             {
                 f.SetValue(component, Child(component, f.Name));

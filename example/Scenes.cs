@@ -43,7 +43,7 @@ public static partial class Scenes
         BasicView basic = Build.Wire(Build.Child(canvas, "BasicView", typeof(BasicView)).GetComponent<BasicView>());
         foreach (Type t in viewTypes)
         {
-            Build.Wire((Component)Build.Child(basic, t.Name, t).GetComponent(t)).gameObject.SetActive(false);
+            Build.Wire(Build.Child(basic, t.Name, t).GetComponent(t)).gameObject.SetActive(false);
         }
         basic.gameObject.SetActive(false);
         StoreView store = Build.Wire(Build.Child(canvas, "StoreView", typeof(StoreView)).GetComponent<StoreView>());

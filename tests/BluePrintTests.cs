@@ -74,8 +74,7 @@ public class BluePrintTests : GameTest
 
         view.btnReset.button.onClick.Invoke();
         EngineHost.Step(0.02f);
-        DialogConfirm dialog = Object.FindObjectOfType<DialogConfirm>();
-        dialog.btnYes.button.onClick.Invoke();
+        Object.FindObjectOfType<DialogConfirm>().btnYes.button.onClick.Invoke();
         EngineHost.Step(0.02f);
         Assert.Equal(10, PlayerSave.Ins.GetSkillPoint());
         Assert.Equal(50, PlayerSave.Ins.GetCoin());

@@ -68,7 +68,7 @@ public class DevScriptTests : GameTest
         Assert.Equal(0f, cube.position.z, 3);
 
         var wall = new GameObject("Wall").AddComponent<MeshCollider>();
-        var feature = Scripted<OnOffFeature>(c => c.collision = new[] { wall.gameObject });
+        Scripted<OnOffFeature>(c => c.collision = new[] { wall.gameObject });
         EngineHost.Step(0.1f);
         var late = new GameObject("Late").AddComponent<MeshCollider>();
         Evt.Ins.Fire(ZMCConst.GameEvent.OnToggle.ToString());

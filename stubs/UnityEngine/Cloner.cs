@@ -94,7 +94,7 @@ namespace UnityEngine
             if (v is Delegate) return null;
             Type t = v.GetType();
             if (t.IsValueType) return v;
-            if (map.TryGetValue(v, out object done)) return done;
+            if (map.TryGetValue(v, out object copied)) return copied;
             if (v is Array a)
             {
                 var arr = Array.CreateInstance(t.GetElementType(), a.Length);

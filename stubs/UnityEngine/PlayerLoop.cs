@@ -160,8 +160,7 @@ namespace UnityEngine
 
         static void Call(string message)
         {
-            MonoBehaviour[] list = behaviours.ToArray();
-            foreach (MonoBehaviour mb in list)
+            foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.started && Live(mb) && Messages.Has(mb, message)) Messages.Call(mb, message, null);
         }
 

@@ -6,6 +6,6 @@ namespace UnityEngine
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
         public static float dpi { get; internal set; } = 160f;
-        public static int sleepTimeout = -2;
+        public static int sleepTimeout = SleepTimeout.SystemSetting;
     }
 }
