@@ -47,12 +47,11 @@ public class DefenceTests : GameTest
         Assert.Equal(80, HP(near));
         Assert.Equal(100, HP(further));
 
-        int nearHP = HP(near);
         near.transform.position = new Vector3(-40, 0, -5);
         EngineHost.Step(0.1f);
         EngineHost.Run(1.2f);
         Assert.Equal(80, HP(further));
-        Assert.Equal(nearHP, HP(near));
+        Assert.Equal(80, HP(near));
     }
 
     // The example's turret prefab (single gun)
